@@ -1,0 +1,24 @@
+using MELBELIO.Library.RESTAPI;
+using System.Data;
+
+namespace MELBELIO.RESTAPI
+{
+    public class GetGoodsListAPI : APIBuilder
+    {
+        static readonly string api = "GetGoodsList";
+
+        /// <summary>
+        /// Only dagNM and dagCD reach the request.
+        /// </summary>
+        public static DataTable Request(string dagIdx = "", string dagParent = "", string dagCate = "", string dagNM = "", string dagCD = "")
+        {
+            
+
+            return APIBuilder.RequestDataTable(api, ("token", User.USER_TOKEN), ("SellerCD", User.SellerCD), ("dagNM", dagNM), ("dagCD", dagCD));
+
+
+            }
+
+       
+    }
+}

@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace cyvania.ControlsMeat
+{
+    /// <summary>
+    /// PadCate.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class PadCate : UserControl
+    {
+        /// <summary>
+        /// Raised with id, title, page count, row count and column count of the chosen category, in
+        /// that order.
+        /// </summary>
+        public event Action<int, string, int, int, int> OnSelectItem;
+        public PadCate()
+        {
+            InitializeComponent();
+
+            MakeGridDefinitions();
+        }
+
+        #region Variables
+
+        /// <summary>
+        /// Indexed by display order; slots never filled stay as (0, "", 0, 0, 0), and id 0 marks a
+        /// blank button.
+        /// </summary>
+        private readonly List<(int, string, int, int, int)> productArray = new List<(int, string, int, int, int)>();
+
+        public int currentPage = 0;
+        public int pageSize = 3;
+        /// <summary>
+        /// Highest order added so far, used by NextPage to find the last page.
+        /// </summary>
+        public int maximumCount = 0;
+
+        #endregion
+
+        #region Handle Functions
+
+        /// <summary>
+        /// One star column per slot, so pageSize must be set before construction to change the
+        /// column count.
+        /// </summary>
+        private void MakeGridDefinitions()
+        {
+            MainGrid.ColumnDefinitions.Clear();
+            for (int i = 0; i < this.pageSize; i++)
+            {
+                var column = new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) };
+                MainGrid.ColumnDefinitions.Add(column);
+            }
+        }
+
+
+        public void ClearItems()
+        {
+            productArray.Clear();
+        }
+
+        public void ClearPage()
+        {
+            currentPage = 0;
+        }
+
+        /// <summary>
+        /// Resets the page bound as well as the buttons, so items must be added again before
+        /// NextPage can advance.
+        /// </summary>
+        public void ClearGrid()
+        {
+            maximumCount = 0;
+            MainGrid.Children.Clear();
+        }
+
+        public void AddItem(int id, int order, string title, int pageCnt, int rowCnt, int colCnt)
+        {
+            // Pads with blank entries so order can be used directly as an index, even when orders
+            // arrive out of sequence or with gaps.
+            while (productArray.Count <= order)
+            {
+                productArray.Add((0, "", 0, 0, 0));
+            }
+
+            productArray[order] = (id, title, pageCnt, rowCnt, colCnt);
+
+            // Only grows; re-adding a lower order never shrinks the page range.
+            if (maximumCount < order)
+            {
+                maximumCount = order;
+            }
+        }
+
+        public void RenderPage()
+        {
+            MainGrid.Children.Clear();
+            int cnt = 0;
+
+            for (int j = 0; j < this.pageSize; j++)
+            {
+                // For example, with pageSize 3 and currentPage 2, the slots show entries 6, 7 and
+                // 8.
+                int idx = j + this.currentPage * this.pageSize;
+                int item_num = cnt + this.currentPage * this.pageSize + 1;
+
+                string title = "";
+                int item_id = 0;
+                int row_cnt = 0;
+                int col_cnt = 0;
+                int page_cnt = 0;
+
+                //idx의 조건 추가
+                if (idx < productArray.Count)
+                {
+                    title = productArray[idx].Item2;
+                    item_id = productArray[idx].Item1;
+                    row_cnt = productArray[idx].Item4;
+                    col_cnt = productArray[idx].Item5;
+                    page_cnt = productArray[idx].Item3;
+                }
+
+                var pageCategoryItem = new PadCateItem(item_id, item_num, title, page_cnt, row_cnt, col_cnt);
+                pageCategoryItem.OnSelectItem += (id, name, page, row, col) =>
+                {
+                    // Invoked without a null check, so the host must subscribe before any button
+                    // is pressed.
+                    OnSelectItem(id,name,page, row, col);
+                };
+
+                pageCategoryItem.MouseDown += Grid_MouseDown;
+                Grid.SetColumn(pageCategoryItem, cnt);
+                MainGrid.Children.Add(pageCategoryItem);
+
+                cnt++;
+            }
+        }
+
+        private void Grid_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (sender is PadCateItem grid)
+            {
+                // Blank buttons never change the highlight.
+                if (grid.Id == 0) { return; }
+                if (!(grid.Parent is Grid parentGrid)) { return; }
+                foreach (var child in parentGrid.Children)
+                {
+                    if (child is PadCateItem g)
+                    {
+                        if (!(g.FindName("BackBorder") is Border border)) { continue; }
+                        if (g == grid)
+                        {
+                            border.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#ff4073"));
+                        }
+                        else
+                        {
+                            border.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#252b37"));
+                        }
+                    }
+                }
+            }
+        }
+
+        public void PrevPage()
+        {
+            if (currentPage <= 0) { return; }
+            currentPage--;
+            RenderPage();
+        }
+
+        public void NextPage()
+        {
+            // With maximumCount 7 and pageSize 3, (7 + 1) / 3 rounds up to 3 pages, so the last
+            // page index is 2.
+            int maxPage = (int)Math.Ceiling((maximumCount + 1) / (double)pageSize) - 1;
+            if (currentPage >= maxPage) { return; }
+            currentPage++;
+            RenderPage();
+        }
+
+        /// <summary>
+        /// Highlights the first non-blank button on the current page and reports it as if it were
+        /// pressed.
+        /// </summary>
+        public void SelectFirstItem()
+        {
+            foreach (UIElement item in MainGrid.Children)
+            {
+                if (item is PadCateItem gr)
+                {
+                    var border = gr.FindName("BackBorder") as Border;
+                    var label = gr.FindName("NameLabel") as Label;
+                    if (gr.Id == 0) { continue; }
+                    border.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#ff4073"));
+                    OnSelectItem(gr.Id, gr.Title, gr.PageCnt, gr.RowCnt, gr.ColCnt);
+                    return;
+                }
+            }
+        }
+
+        #endregion
+    }
+}
