@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Data.SQLite;
 using System.Diagnostics;
 
-using cyvania.Project.Size;
 using cyvania.Project.Pages;
 
 using MPS_PRO.Library.Constant;
@@ -18,7 +17,7 @@ using Newtonsoft.Json.Linq;
 using cyvania.Project.DBControl;
 using System.Reflection;
 using MELBELIO.Library.RESTAPI;
-using MELBELIO.Database.DBControl;
+using TORMENIX.Database.DBControl;
 using System.Threading;
 
 namespace cyvania

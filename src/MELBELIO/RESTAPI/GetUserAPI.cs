@@ -1,5 +1,4 @@
 using MELBELIO.Library.RESTAPI;
-using MELBELIO.Library.RESTAPI.GetReport;
 using System.Collections.Generic;
 using System.Net.Http;
 

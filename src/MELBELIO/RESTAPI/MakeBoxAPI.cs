@@ -1,6 +1,5 @@
 using MELBELIO;
 using MELBELIO.Library;
-using MELBELIO.Library.Database.Core;
 using MELBELIO.Library.RESTAPI;
 using System;
 using System.Collections.Generic;

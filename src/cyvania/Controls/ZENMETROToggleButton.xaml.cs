@@ -20,6 +20,8 @@ namespace cyvania.Controls
         [System.ComponentModel.Category("ToggleState")]
         [System.ComponentModel.Description("IsImageToggle")]
         public bool IsImageToggle { get; set; } = false;
+        // SKELETON: the shared-controls work gives this its meaning.
+        public string Variant { get; set; }
 
 
         [System.ComponentModel.Category("ToggleButtonLayout")]

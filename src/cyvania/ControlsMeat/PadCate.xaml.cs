@@ -38,6 +38,11 @@ namespace cyvania.ControlsMeat
         /// Highest order added so far, used by NextPage to find the last page.
         /// </summary>
         public int maximumCount = 0;
+        // SKELETON: the shared-controls work gives these their layout meaning.
+        public int Rows { get; set; }
+        public int Columns { get; set; }
+        public int MaxRowCount { get; set; }
+        public int MaxColumnCount { get; set; }
 
         #endregion
 

@@ -85,6 +85,9 @@ namespace cyvania.ControlsMeat
         /// again; 0 means none.
         /// </summary>
         public int SelectedIdx = 0;
+        // SKELETON: the shared-controls work gives these their layout meaning.
+        public int Rows { get; set; }
+        public int Columns { get; set; }
         #endregion
 
         #region Handle Functions

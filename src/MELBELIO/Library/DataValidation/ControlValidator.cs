@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Text.RegularExpressions;
 using System.Linq;
-using MELBELIO.Library.Security;
 using cyvania.Controls;
 
 namespace MELBELIO.Library.DataValidation

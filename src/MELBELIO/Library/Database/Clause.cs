@@ -5,6 +5,8 @@ namespace MELBELIO.Library.Database
 {
     public class Clause
     {
+        public const string _ID = SQLiteDefault.DEFAULD_ID;
+
         string whereClause = "1=1";
         readonly string selectClause = "*";
         string orderClause = "";

@@ -241,6 +241,11 @@ namespace MELBELIO.Library.RESTAPI
         public static void SetCompanyCode(string companyCode) => CompanyCode = companyCode;
         private static string GetAPIPath(string api)
         {
+            string serviceUrl = Environment.GetEnvironmentVariable("LABELSERVICE_URL");
+            if (!string.IsNullOrEmpty(serviceUrl))
+            {
+                return serviceUrl.TrimEnd('/') + "/" + api;
+            }
             Console.WriteLine("http://" + CompanyCode + apiPath + "/" + api);
             return "http://" + CompanyCode + apiPath + "/" + api;
         }

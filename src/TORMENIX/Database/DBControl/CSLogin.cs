@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Reflection;
 using MELBELIO.Library.Database;
-using MELBELIO.Models.Database;
 
 namespace TORMENIX.Database.DBControl
 {

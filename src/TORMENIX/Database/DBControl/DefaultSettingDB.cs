@@ -4,7 +4,6 @@ using System.Data;
 using System.Reflection;
 using MELBELIO.Library;
 using MELBELIO.Library.Database;
-using MELBELIO.Models.Database;
 
 namespace TORMENIX.Database.DBControl
 {

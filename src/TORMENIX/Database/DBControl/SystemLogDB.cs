@@ -1,6 +1,5 @@
 using System.Data;
 using MELBELIO.Library.Database;
-using MELBELIO.Models.Database;
 
 namespace TORMENIX.Database.DBControl
 {

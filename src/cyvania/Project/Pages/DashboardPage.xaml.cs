@@ -1,3 +1,4 @@
+using System;
 using TORMENIX.Database.DBControl;
 using cyvania.Project.DBControl;
 using cyvania.Project.Windows;

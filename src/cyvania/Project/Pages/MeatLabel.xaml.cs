@@ -282,7 +282,7 @@ namespace cyvania.Project.Pages
                     Amouncal();
                 });
             }
-            PackWeightCategory.RenderCategory();
+            PackWeightCategory.RenderCategory(0);
         }
 
         private void SetupGrid()
@@ -994,7 +994,7 @@ namespace cyvania.Project.Pages
                     productContainer.용도 = row["adcKey"].ToString();
                 }, row["adcKey"].ToString());
             }
-            HmdLabNMCategory.RenderCategory();
+            HmdLabNMCategory.RenderCategory(0);
             HmdLabNMCategory.SelectItem("선택필요");
         }
 

@@ -1,4 +1,3 @@
-using BarcodeLib;
 using Microsoft.Win32;
 using System;
 using System.Data;
@@ -8,8 +7,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using ThoughtWorks.QRCode.Codec;
-using static cyvania.Core.Lib.APIs;
 using static System.Net.WebRequestMethods;
 
 namespace cyvania.Project.Windows

@@ -3,7 +3,6 @@ using System;
 using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Controls;
-using static cyvania.Core.Lib.APIs;
 
 namespace cyvania.Project.Windows
 {

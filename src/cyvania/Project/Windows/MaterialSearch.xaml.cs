@@ -1,10 +1,9 @@
-using BarcodeLib;
+using System;
 using Microsoft.Win32;
 using System.Data;
 using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Controls;
-using static cyvania.Core.Lib.APIs;
 
 namespace cyvania.Project.Windows
 {

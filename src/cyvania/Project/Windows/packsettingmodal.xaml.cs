@@ -1,6 +1,4 @@
 using cyvania.Project.DBControl;
-using cyvania.Project.ServerAPI.Model;
-using cyvania.Project.Tools;
 using System;
 using System.Drawing.Printing;
 using System.Windows;

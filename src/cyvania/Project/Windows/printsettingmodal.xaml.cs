@@ -1,8 +1,6 @@
 using MELBELIO.RESTAPI;
 using cyvania.Controls;
 using cyvania.Project.DBControl;
-using cyvania.Project.ServerAPI.Model;
-using cyvania.Project.Tools;
 using System;
 using System.Data;
 using System.Drawing.Printing;

@@ -1,8 +1,8 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using MELBELIO.Scripts.Common;
 using cyvania.Project.DBControl;
-using cyvania.Project.Messages;
 using cyvania.Controls;
 
 namespace cyvania.Project.Pages.SettingPages

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using static System.Collections.Specialized.BitVector32;
 using static System.Net.Mime.MediaTypeNames;
 using cyvania.ControlsSetting;
-using cyvania.Network;
 using cyvania.Controls;
 using MELBELIO;
 using MELBELIO.RESTAPI;

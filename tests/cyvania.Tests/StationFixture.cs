@@ -1,0 +1,37 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace cyvania.Tests
+{
+    /// <summary>
+    /// Starts the stand-in label service on a free loopback port and points the program at it
+    /// through LABELSERVICE_URL. Every test shares this one collection, since the program keeps one
+    /// SQLite file beside the assembly and its session in the static User class.
+    /// </summary>
+    public sealed class StationFixture : IDisposable
+    {
+        readonly WebApplication server;
+
+        public StationFixture()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string url = "http://127.0.0.1:" + port;
+            server = LabelService.Server.Build(new[] { "--urls", url });
+            server.StartAsync().GetAwaiter().GetResult();
+            Environment.SetEnvironmentVariable("LABELSERVICE_URL", url);
+        }
+
+        public void Dispose() => server.StopAsync().GetAwaiter().GetResult();
+    }
+
+    [CollectionDefinition("station")]
+    public class StationCollection : ICollectionFixture<StationFixture>
+    {
+    }
+}
