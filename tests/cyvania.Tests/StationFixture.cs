@@ -27,6 +27,23 @@ namespace cyvania.Tests
             Environment.SetEnvironmentVariable("LABELSERVICE_URL", url);
         }
 
+        /// <summary>
+        /// Signs the seeded member in as the login page does, forcing out any earlier session, and
+        /// fills User.* from the answer.
+        /// </summary>
+        public static void SignIn()
+        {
+            var answer = MELBELIO.RESTAPI.GetUserAPI.RequestLogin(Email, Password, "Y");
+            User.USER_NAME = answer["hmmNM"];
+            User.USER_TOKEN_ID = answer["hmtTokenID"];
+            User.USER_ID = answer["hmtMemberID"];
+            User.SellerCD = answer["SellerCD"];
+            User.USER_TOKEN = answer["token"];
+        }
+
+        public const string Email = "station@cyvania.local";
+        public const string Password = "station1234";
+
         public void Dispose() => server.StopAsync().GetAwaiter().GetResult();
     }
 
