@@ -1,4 +1,9 @@
 using System;
+using System.IO;
+using cyvania.Project.DBControl;
+using MELBELIO.Library.Database;
+using MPS_PRO.Library.Constant;
+using TORMENIX.Database.DBControl;
 using System.Net;
 using System.Net.Sockets;
 using Microsoft.AspNetCore.Builder;
@@ -17,6 +22,14 @@ namespace cyvania.Tests
 
         public StationFixture()
         {
+            // A fresh local database, with the tables MainWindow sets up at start.
+            File.Delete(AppDomain.CurrentDomain.BaseDirectory + "\\" + SQLiteDefault.DEFAULD_DB_NAME);
+            new CSLog(true);
+            new SystemLogDB(true);
+            new SettingPrinterDB(true);
+            new SettingPackDB(true);
+            new SettingSerialDB(true);
+
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
