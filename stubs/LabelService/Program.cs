@@ -16,7 +16,9 @@ namespace LabelService
         /// </summary>
         public static WebApplication Build(string[] args)
         {
-            WebApplication app = WebApplication.CreateBuilder(args).Build();
+            WebApplicationBuilder builder = WebApplication.CreateBuilder(args);
+            builder.Logging.SetMinimumLevel(LogLevel.Warning);
+            WebApplication app = builder.Build();
             Store store = Store.Load(Path.Combine(AppContext.BaseDirectory, "seed.json"));
             var handlers = new Dictionary<string, Handler>();
             Session.Register(handlers);
