@@ -39,8 +39,8 @@ namespace cyvania.Project.Windows
 
             SettingTabControl.SelectionChanged += TabControl_SelectionChanged;
 
-            // The loading modal is shown on load but nothing here hides it again; it is only
-            // collapsed once a tab change finishes.
+            // The loading modal is shown on load and hidden again once the first tab, loaded
+            // below, is on screen.
             Loaded += async (sender, e) =>
             {
                 this.Dispatcher.Invoke(() =>
@@ -49,6 +49,7 @@ namespace cyvania.Project.Windows
                 });
 
                 await Task.Delay(200);
+                PageLoadingModal.Visibility = Visibility.Collapsed;
             };
             // Columns must exist before the first grid is filled; the first tab loads at
             // construction, the other tabs only when selected.
