@@ -8,13 +8,13 @@ namespace MELBELIO.RESTAPI
         static readonly string api = "GetGoodsList";
 
         /// <summary>
-        /// Only dagNM and dagCD reach the request.
+        /// dagIdx, dagNM and dagCD reach the request; dagParent and dagCate are not sent.
         /// </summary>
         public static DataTable Request(string dagIdx = "", string dagParent = "", string dagCate = "", string dagNM = "", string dagCD = "")
         {
             
 
-            return APIBuilder.RequestDataTable(api, ("token", User.USER_TOKEN), ("SellerCD", User.SellerCD), ("dagNM", dagNM), ("dagCD", dagCD));
+            return APIBuilder.RequestDataTable(api, ("token", User.USER_TOKEN), ("SellerCD", User.SellerCD), ("dagIdx", dagIdx), ("dagNM", dagNM), ("dagCD", dagCD));
 
 
             }
