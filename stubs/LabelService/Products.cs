@@ -23,7 +23,7 @@ namespace LabelService
             {
                 return new Row { ["msg"] = "PRODUCE-FAIL" };
             }
-            decimal left = Stock.Num(input.Get("imiLestWeightK")) - Stock.Num(r["prbOrgWeight"]) / 1000;
+            decimal left = Stock.Num(input.Get("imiLestWeightK")) - Stock.Kg(r["prbOrgWeight"]);
             if (left < 0)
             {
                 return new Row { ["msg"] = "OVER-WEIGHT" };
@@ -53,7 +53,7 @@ namespace LabelService
                 Row input = Stock.Find(r, "inputs", "imiIdx", product.Get("prbInputIdx"));
                 if (input != null)
                 {
-                    input["imiLestWeightK"] = Stock.Text(Stock.Num(input.Get("imiLestWeightK")) + Stock.Num(product.Get("prbOrgWeight")) / 1000);
+                    input["imiLestWeightK"] = Stock.Text(Stock.Num(input.Get("imiLestWeightK")) + Stock.Kg(product.Get("prbOrgWeight")));
                 }
                 r.Store.Table("products").Remove(product);
                 done++;
@@ -93,8 +93,8 @@ namespace LabelService
             view["prbOriginNM"] = view.Get("sgsOriginNM");
             view["prbGradeNM"] = view.Get("sgsGradeNM");
             view["prbFullNM"] = string.Join("/", goods.Get("dagNM"), view.Get("sgsOriginNM"), goods.Get("dagKindNM"), goods.Get("dagFrozenNM"), view.Get("sgsGradeNM"));
-            view["prbWeightK"] = Stock.Text(Stock.Num(product.Get("prbWeight")) / 1000);
-            view["prbOrgWeightK"] = Stock.Text(Stock.Num(product.Get("prbOrgWeight")) / 1000);
+            view["prbWeightK"] = Stock.Text(Stock.Kg(product.Get("prbWeight")));
+            view["prbOrgWeightK"] = Stock.Text(Stock.Kg(product.Get("prbOrgWeight")));
             view["sgsProduceDT"] = product.Get("prbProduceDT");
             return view;
         }
@@ -145,7 +145,7 @@ namespace LabelService
             if (r["mode"] == "박스")
             {
                 List<Row> items = Stock.Mine(r, "products").Where(p => p.Get("prbBoxIdx") == box.Get("boxIdx")).Select(p => View(r, p)).ToList();
-                data["박스중량"] = data["총중량"] = Stock.Text(items.Sum(p => Stock.Num(p.Get("prbWeight"))) / 1000);
+                data["박스중량"] = data["총중량"] = Stock.Text(items.Sum(p => Stock.Kg(p.Get("prbWeight"))));
                 data["총수량"] = items.Count.ToString();
                 data["박스생산일"] = box.Get("boxDT");
                 data["박스제품명"] = items[0].Get("prbGoodsNM") + (items.Count > 1 ? " 외 " + (items.Count - 1) + "개" : "");

@@ -62,8 +62,8 @@ namespace LabelService
                 ["sgsStoreDT"] = r["irmStoreDT"],
                 ["sgsLimitDT"] = In("irmLimitDT") == "" ? "0001-01-01" : In("irmLimitDT"),
                 ["sgsEA"] = In("irmEA"),
-                ["sgsWeightK"] = Text(Num(In("irmWeight")) / 1000),
-                ["sgsLestWeightK"] = Text(Num(In("irmImportWeight")) / 1000),
+                ["sgsWeightK"] = Text(Kg(In("irmWeight"))),
+                ["sgsLestWeightK"] = Text(Kg(In("irmImportWeight"))),
                 ["sgsCost"] = In("irmCost"),
                 ["sgsPrice"] = In("irmPrice"),
                 ["sgsBarCD"] = In("irmBarCD").Trim(),
@@ -164,6 +164,9 @@ namespace LabelService
             value == "" || value == name || r.Store.Table("codes").Any(c => c.Get("adcVal") == value && c.Get("adcKey") == name);
 
         internal static decimal Num(string text) => decimal.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out decimal n) ? n : 0;
+
+        /// <summary>Grams as sent by the program, in kg.</summary>
+        internal static decimal Kg(string grams) => Num(grams) / 1000;
 
         internal static string Text(decimal n) => n.ToString("0.###", CultureInfo.InvariantCulture);
     }
