@@ -20,8 +20,34 @@ namespace cyvania.Controls
         [System.ComponentModel.Category("ToggleState")]
         [System.ComponentModel.Description("IsImageToggle")]
         public bool IsImageToggle { get; set; } = false;
-        // SKELETON: the shared-controls work gives this its meaning.
-        public string Variant { get; set; }
+        private string variant;
+
+        /// <summary>
+        /// "Outline" draws the buttons as outlines: a clear fill with a border in the selected
+        /// colour, the selected button still filled. Any other value keeps the filled look.
+        /// </summary>
+        [System.ComponentModel.Category("ToggleButtonStyle")]
+        [System.ComponentModel.Description("Variant")]
+        public string Variant
+        {
+            get
+            {
+                return variant;
+            }
+            set
+            {
+                variant = value;
+                if (value != "Outline")
+                    return;
+                foreach (Button toggle in new[] { FirstToggle, SecondToggle, ThirdToggle })
+                {
+                    toggle.BorderBrush = selectedBackground;
+                    toggle.BorderThickness = new Thickness(1);
+                }
+                ToggleBackground = Brushes.Transparent;
+                ChangeState();
+            }
+        }
 
 
         [System.ComponentModel.Category("ToggleButtonLayout")]

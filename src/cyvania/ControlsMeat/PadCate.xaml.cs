@@ -38,24 +38,37 @@ namespace cyvania.ControlsMeat
         /// Highest order added so far, used by NextPage to find the last page.
         /// </summary>
         public int maximumCount = 0;
-        // SKELETON: the shared-controls work gives these their layout meaning.
-        public int Rows { get; set; }
-        public int Columns { get; set; }
-        public int MaxRowCount { get; set; }
-        public int MaxColumnCount { get; set; }
+        private int rows = 1;
+        private int columns = 3;
+        /// <summary>
+        /// The page is a grid of Rows by Columns buttons, filled row by row, so pageSize follows
+        /// Rows × Columns. MaxRowCount and MaxColumnCount are the same two values under the names
+        /// PadGoods uses.
+        /// </summary>
+        public int Rows { get => rows; set { rows = value; MakeGridDefinitions(); } }
+        public int Columns { get => columns; set { columns = value; MakeGridDefinitions(); } }
+        public int MaxRowCount { get => Rows; set => Rows = value; }
+        public int MaxColumnCount { get => Columns; set => Columns = value; }
 
         #endregion
 
         #region Handle Functions
 
         /// <summary>
-        /// One star column per slot, so pageSize must be set before construction to change the
-        /// column count.
+        /// One star row per row and one star column per column; the next RenderPage places the
+        /// buttons in them.
         /// </summary>
         private void MakeGridDefinitions()
         {
+            this.pageSize = rows * columns;
+            MainGrid.RowDefinitions.Clear();
+            for (int i = 0; i < this.rows; i++)
+            {
+                MainGrid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
+            }
+
             MainGrid.ColumnDefinitions.Clear();
-            for (int i = 0; i < this.pageSize; i++)
+            for (int i = 0; i < this.columns; i++)
             {
                 var column = new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) };
                 MainGrid.ColumnDefinitions.Add(column);
@@ -138,7 +151,8 @@ namespace cyvania.ControlsMeat
                 };
 
                 pageCategoryItem.MouseDown += Grid_MouseDown;
-                Grid.SetColumn(pageCategoryItem, cnt);
+                Grid.SetRow(pageCategoryItem, cnt / this.columns);
+                Grid.SetColumn(pageCategoryItem, cnt % this.columns);
                 MainGrid.Children.Add(pageCategoryItem);
 
                 cnt++;

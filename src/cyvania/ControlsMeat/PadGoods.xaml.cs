@@ -85,9 +85,12 @@ namespace cyvania.ControlsMeat
         /// again; 0 means none.
         /// </summary>
         public int SelectedIdx = 0;
-        // SKELETON: the shared-controls work gives these their layout meaning.
-        public int Rows { get; set; }
-        public int Columns { get; set; }
+        /// <summary>
+        /// The grid size MaxRowCount and MaxColumnCount hold, under the names the page XAML uses;
+        /// the chosen category's own size replaces it when the pad is set up.
+        /// </summary>
+        public int Rows { get => MaxRowCount; set => MaxRowCount = value; }
+        public int Columns { get => MaxColumnCount; set => MaxColumnCount = value; }
         #endregion
 
         #region Handle Functions

@@ -1,6 +1,9 @@
 namespace cyvania.Styles
 {
-    // SKELETON: the shared-controls work decides what stands in this namespace.
+    /// <summary>
+    /// Holds no code. MeatLabel.xaml declares xmlns:m="clr-namespace:cyvania.Styles" (unused); the
+    /// code generated from it imports this namespace, which exists only while it holds a type.
+    /// </summary>
     internal static class Placeholder
     {
     }
