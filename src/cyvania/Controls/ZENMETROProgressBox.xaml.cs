@@ -40,6 +40,12 @@ namespace cyvania.Controls
         }
 
         /// <summary>
+        /// Every caller hides a box as its last use and makes a new one for the next loop, so hiding
+        /// closes it and frees the window.
+        /// </summary>
+        public new void Hide() => Close();
+
+        /// <summary>
         /// Ends the loop as the stop button does; the caller hides the box afterwards.
         /// </summary>
         public void Cancel()
