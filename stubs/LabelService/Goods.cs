@@ -27,7 +27,7 @@ namespace LabelService
         }
 
         /// <summary>The keypad rows of the caller's SellerCD.</summary>
-        static IEnumerable<Row> Keypads(Req r) => r.Store.Table("keypads").Where(k => k.Get("SellerCD") == r.SellerCD);
+        static IEnumerable<Row> Keypads(Req r) => Stock.Mine(r, "keypads");
 
         /// <summary>The caller's category of the given hmaIdx, or null.</summary>
         static Row Category(Req r, string hmaIdx) => Keypads(r).FirstOrDefault(k => k.Get("hmaCate") == "Y" && k.Get("hmaIdx") == hmaIdx);
