@@ -44,6 +44,18 @@ namespace cyvania.Tests
         }
 
         [Fact]
+        public void StockTabFirstQuery_WithItsNullFilters_AnswersTheArrivals()
+        {
+            StationFixture.SignIn();
+            string barCD = "SN" + Guid.NewGuid().ToString("N");
+            var arrival = SetImportListAPI.Request("1", Today, "2", "0021" + barCD.Substring(2, 8), "12600", "12500", "30000", "375000", "2026-12-31", "국내산", "1+", "국내산", "암", "", "", barCD);
+
+            // MeatMaterialStockDetail's first load: search type and both combos are still unset.
+            DataTable targets = GetInputTargetListAPI.Request(Today, Today, "", null, null, null);
+            Assert.Contains(arrival["idx"], targets.Rows.Cast<DataRow>().Select(t => (string)t["sgsIdx"]));
+        }
+
+        [Fact]
         public void UnknownBarcodeIsStockOut()
         {
             StationFixture.SignIn();

@@ -54,7 +54,7 @@ namespace MELBELIO.Library.RESTAPI
 
             foreach (var parameter in parameters)
             {
-                request.AddParameter(parameter.key, parameter.value);
+                request.AddParameter(parameter.key, parameter.value ?? "");
             }
 
             RestResponse response = client.Execute(request);
@@ -86,7 +86,7 @@ namespace MELBELIO.Library.RESTAPI
 
             foreach (var parameter in parameters)
             {
-                request.AddParameter(parameter.key, parameter.value);
+                request.AddParameter(parameter.key, parameter.value ?? "");
             }
 
             RestResponse response = client.Execute(request);
@@ -118,7 +118,7 @@ namespace MELBELIO.Library.RESTAPI
 
             foreach (var parameter in parameters)
             {
-                request.AddParameter(parameter.key, parameter.value);
+                request.AddParameter(parameter.key, parameter.value ?? "");
             }
 
             RestResponse response = client.Execute(request);
@@ -151,7 +151,7 @@ namespace MELBELIO.Library.RESTAPI
 
             foreach (var parameter in parameters)
             {
-                request.AddParameter(parameter.key, parameter.value);
+                request.AddParameter(parameter.key, parameter.value ?? "");
             }
 
             RestResponse response = client.Execute(request);
@@ -183,7 +183,7 @@ namespace MELBELIO.Library.RESTAPI
 
             foreach (var parameter in parameters)
             {
-                request.AddParameter(parameter.key, parameter.value);
+                request.AddParameter(parameter.key, parameter.value ?? "");
             }
 
             RestResponse response = client.Execute(request);
@@ -215,7 +215,7 @@ namespace MELBELIO.Library.RESTAPI
 
             foreach (var parameter in parameters)
             {
-                request.AddParameter(parameter.key, parameter.value);
+                request.AddParameter(parameter.key, parameter.value ?? "");
             }
 
             RestResponse response = client.Execute(request);
