@@ -1473,6 +1473,7 @@ namespace cyvania.Project.Pages
                     txtBox.SelectionLength = 0;
                     txtBox.Focus();
                 }
+                Amouncal();
             }
             catch (Exception ex)
             {
@@ -1559,15 +1560,12 @@ namespace cyvania.Project.Pages
 
         /// <summary>
         /// Sets the expiry date from the production date and a number of days. The production date
-        /// counts as day 1, so 10 days gives the production date plus 9. This runs only in "품목"
-        /// mode. When the goods item is known and the call is not triggered by typing, the day
-        /// count is first loaded from the item's hgsLimitDT.
+        /// counts as day 1, so 10 days gives the production date plus 9. In "품목" mode, when the
+        /// goods item is known and the call is not triggered by typing, the day count is first
+        /// loaded from the item's hgsLimitDT; otherwise the typed day count is used.
         /// </summary>
         private void SetLimitDT(bool TextMode = false)
         {
-            if (!LimitDTModeToggle.GetValue().Equals("품목")) return;
-
-
             DateTime prodDT;
 
             if (productContainer.생산일 is not null)

@@ -324,9 +324,7 @@ namespace cyvania.Project.Pages.SettingPages {
                     selectedLabel = dataRowView["printer_label"].ToString();
                 }
 
-                // selectedType is passed last, after the label name, which differs from the column
-                // order above. selectedLabel is read but never passed to the modal.
-                var printSettingModal = new PrintSettingModal(selectedIdx, selectedNumber, selectedName, selectedDevice, selectedLabelName, selectedType) {Owner = MainWindow.Instance};
+                var printSettingModal = new PrintSettingModal(selectedIdx, selectedNumber, selectedName, selectedDevice, selectedLabel, selectedType) {Owner = MainWindow.Instance};
                 printSettingModal.ShowDialog();
 
                 // Unlike the pack save, this reloads the grid even when the dialog is cancelled.
