@@ -20,7 +20,9 @@ namespace LabelService
                 r.Store.Table("labels").RemoveAll(l => l.Get("SellerCD") == r.SellerCD && (l.Get("hmllIdx") == r["RowIdx"] || l.Get("hmllParent") == r["RowIdx"]));
                 return new List<Row>();
             });
-            handlers["GetMasterLabelList"] = new Handler(true, r => r.Store.Table("masterLabels").Where(m => m.Get("dblFiledType") == r["type"] && m.Get("dblCategory") == r["category"]).ToList());
+            // Every template carries dblSplit, the separator a combined field's name is joined with ("" for the others).
+            handlers["GetMasterLabelList"] = new Handler(true, r => r.Store.Table("masterLabels").Where(m => m.Get("dblFiledType") == r["type"] && m.Get("dblCategory") == r["category"])
+                .Select(m => new Row(m) { ["dblSplit"] = m.Get("dblSplit") }).ToList());
         }
 
         /// <summary>

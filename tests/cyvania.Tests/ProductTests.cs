@@ -80,6 +80,24 @@ namespace cyvania.Tests
             Assert.Empty(GetLabelListAPI.Request("", idx, "", "").Rows);
         }
 
+        [Fact]
+        public void CombinedFieldAddedOnTheLabelTabPrintsItsJoinedValues()
+        {
+            StationFixture.SignIn();
+            SetLabelInfo.Request("", "복수 라벨", hmllType: "라벨", hmllCate: "Y");
+            string idx = (string)Headers().Single(l => (string)l["hmllTitle"] == "복수 라벨")["hmllIdx"];
+            // As SettingLabelPage.AddFieldButton_Click saves the template LabelSearch returns.
+            DataRow row = GetMasterLabelListAPI.Request("복수데이터연동", "0").Rows[0];
+            SetLabelInfo.Request(hmllIdx: "", hmllTitle: row["dblTitle"].ToString(), hmllSample: row["dblSample"].ToString(),
+                hmllXpos: "0", hmllYpos: "0", hmllFiledType: row["dblFiledType"].ToString(), hmllVal: row["dblValueNM"].ToString(),
+                hmllSplit: row["dblSplit"].ToString(), hmllCate: "N", hmllValue: row["dblValue"].ToString(), hmllParent: idx);
+
+            var product = new ProductContainer { 생산라벨인덱스 = Make(NewInput("002199990004"), "1000")["idx"] };
+            object[] printed = new CommonFunc().GetLabelData(GetLabelListAPI.Request("", idx, "", ""), "발행", product).Single();
+            Assert.Equal("호주 / 1++", printed[2]);
+            DeleteLabelInfo.Request(idx);
+        }
+
         /// <summary>
         /// Receives a 10 kg cut under a fresh barcode and inputs it, as MeatImport and MeatLabel's
         /// rescan do; answers the input's imiIdx.

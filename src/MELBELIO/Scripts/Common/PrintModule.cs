@@ -57,11 +57,12 @@ namespace MELBELIO.Scripts.Common
         /// <summary>
         /// Draws one row at its X/Y (plus the margins), turned by its angle: a 바코드 or QR코드 row as a
         /// code of BarWidth x BarHeight, a row with an image path as that image, any other as text.
+        /// A blank size takes the code's or image's own size, and a blank angle leaves the row unturned.
         /// </summary>
         private void DrawRow(Graphics g, object[] row)
         {
             string kind = row[0]?.ToString(), value = row[2]?.ToString() ?? "", imagePath = row[13]?.ToString();
-            int w = DataConverter.ToInt(row[5]), h = DataConverter.ToInt(row[6]);
+            int w = Math.Max(DataConverter.ToInt(row[5]), 0), h = Math.Max(DataConverter.ToInt(row[6]), 0);
             string weight = row[17]?.ToString() ?? "", color = row[18]?.ToString();
             bool bold = weight.Equals("Bold", StringComparison.OrdinalIgnoreCase) || DataConverter.ToInt(weight) >= 600;
             float size = (float)DataConverter.ToDouble(row[8]);
@@ -70,7 +71,7 @@ namespace MELBELIO.Scripts.Common
 
             GraphicsState state = g.Save();
             g.TranslateTransform(DataConverter.ToInt(row[3]) + margins.Left, DataConverter.ToInt(row[4]) + margins.Top);
-            g.RotateTransform(DataConverter.ToInt(row[15]));
+            g.RotateTransform(int.TryParse(row[15]?.ToString(), out int angle) ? angle : 0);
             if (kind == "바코드" || kind == "QR코드")
             {
                 if (value != "")

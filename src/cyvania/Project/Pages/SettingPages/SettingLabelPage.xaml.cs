@@ -148,7 +148,7 @@ namespace cyvania.Project.Pages.SettingPages
         /// <summary>
         /// The picked template becomes a field of the selected label at position 0,0: its title,
         /// sample and field type as they are, its type number (1 to 4) as hmllValue and its field
-        /// name as hmllVal, from which the server keeps hmllValueNM.
+        /// name as hmllVal, from which the server keeps hmllValueNM, and its separator as hmllSplit.
         /// </summary>
         private void AddFieldButton_Click(object sender, RoutedEventArgs e)
         {
@@ -164,7 +164,7 @@ namespace cyvania.Project.Pages.SettingPages
 
             DataTable result = SetLabelInfo.Request(hmllIdx: "", hmllTitle: row["dblTitle"].ToString(), hmllSample: row["dblSample"].ToString(),
                 hmllXpos: "0", hmllYpos: "0", hmllFiledType: row["dblFiledType"].ToString(), hmllVal: row["dblValueNM"].ToString(),
-                hmllCate: "N", hmllValue: row["dblValue"].ToString(), hmllParent: labelIdx);
+                hmllSplit: row["dblSplit"].ToString(), hmllCate: "N", hmllValue: row["dblValue"].ToString(), hmllParent: labelIdx);
             if (result == null)
                 ZENMETROMessageBox.Error("저장실패", "잠시 후 다시 시도해주세요.");
             UpdateFieldGrid();
