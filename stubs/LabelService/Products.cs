@@ -16,6 +16,10 @@ namespace LabelService
             handlers["GetLabelPrintData"] = new Handler(true, PrintData);
         }
 
+        /// <summary>
+        /// A product heavier than what is left of its input is refused unless the caller's
+        /// OverWeightProduce is "Y"; one that uses the rest up runs the input out when UseAutoRunout is "Y".
+        /// </summary>
         static object Make(Req r)
         {
             Row input = Stock.Find(r, "inputs", "imiIdx", r["prbInputIdx"]);
@@ -24,11 +28,15 @@ namespace LabelService
                 return new Row { ["msg"] = "PRODUCE-FAIL" };
             }
             decimal left = Stock.Num(input.Get("imiLestWeightK")) - Stock.Kg(r["prbOrgWeight"]);
-            if (left < 0)
+            if (left < 0 && !Enabled(r, "OverWeightProduce"))
             {
                 return new Row { ["msg"] = "OVER-WEIGHT" };
             }
             input["imiLestWeightK"] = Stock.Text(left);
+            if (left <= 0 && Enabled(r, "UseAutoRunout"))
+            {
+                Stock.RunOut(r, input.Get("imiIdx"));
+            }
             var product = new Row { ["prbIdx"] = r.Store.NextIdx("products", "prbIdx"), ["SellerCD"] = r.SellerCD, ["prbBoxIdx"] = "0" };
             foreach (string field in new[] { "prbInputIdx", "prbProduceDT", "prbLimitDT", "prbGoodsIdx", "prbEA", "prbWeight", "prbOrgWeight", "prbCost", "prbTax", "prbPrice", "prbAmount", "prbStandard" })
             {
@@ -37,6 +45,9 @@ namespace LabelService
             r.Store.Table("products").Add(product);
             return new Row { ["msg"] = "REGIST-COMPLETE", ["idx"] = product["prbIdx"] };
         }
+
+        /// <summary>Whether the caller's setup of this name (DefaultPage's Y/N) is "Y".</summary>
+        static bool Enabled(Req r, string name) => Stock.Find(r, "setups", "name", name)?.Get("hmsVal_1") == "Y";
 
         /// <summary>Each product is deleted and its scale weight given back to its input.</summary>
         static object Delete(Req r)

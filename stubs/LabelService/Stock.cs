@@ -126,11 +126,17 @@ namespace LabelService
             {
                 return new Row { ["msg"] = "NO-INPUT" };
             }
-            foreach (Row s in Mine(r, "stock").Where(s => s.Get("sgsInputIdx") == r["imiIdx"]))
+            RunOut(r, r["imiIdx"]);
+            return new Row { ["msg"] = "REGIST-COMPLETE" };
+        }
+
+        /// <summary>The input's stock rows turn 소진.</summary>
+        internal static void RunOut(Req r, string imiIdx)
+        {
+            foreach (Row s in Mine(r, "stock").Where(s => s.Get("sgsInputIdx") == imiIdx))
             {
                 s["sgsStateNM"] = "소진";
             }
-            return new Row { ["msg"] = "REGIST-COMPLETE" };
         }
 
         /// <summary>An input with its (first) stock row nested under "primary".</summary>

@@ -38,6 +38,29 @@ namespace cyvania.Tests
         }
 
         [Fact]
+        public void OverWeightAndAutoRunoutSettingsChangeWhatProductionDoes()
+        {
+            StationFixture.SignIn();
+            var names = new List<string> { "OverWeightProduce", "UseAutoRunout" };
+            List<string> found = names.Select(GetSetupStringAPI.Request).ToList();
+            SetSetupStringAPI.Request(new List<string> { "Y", "Y" }, names);
+            try
+            {
+                string imiIdx = NewInput("002199990005");
+                string State() => (string)StockTests.Primary(GetMaterialInputListAPI.Request("", "", imiIdx, "").Single())["sgsStateNM"];
+                Assert.Equal("REGIST-COMPLETE", Make(imiIdx, "6000")["msg"]);
+                Assert.Equal("투입", State());
+                // 1 kg more than is left: registered, and the input is used up.
+                Assert.Equal("REGIST-COMPLETE", Make(imiIdx, "5000")["msg"]);
+                Assert.Equal("소진", State());
+            }
+            finally
+            {
+                SetSetupStringAPI.Request(found, names);
+            }
+        }
+
+        [Fact]
         public void ItemLabelIsBuiltFromTheProductsPrintData()
         {
             StationFixture.SignIn();

@@ -65,6 +65,6 @@ namespace cyvania.Tests
         }
 
         /// <summary>The nested stock values of an input row, which the screens flatten to primary_*.</summary>
-        static JObject Primary(Dictionary<string, object> input) => input.Values.OfType<JObject>().Single();
+        internal static JObject Primary(Dictionary<string, object> input) => input.Values.OfType<JObject>().Single();
     }
 }
