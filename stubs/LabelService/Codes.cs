@@ -34,7 +34,7 @@ namespace LabelService
         /// <summary>{hmsVal_1} of the named setup of the caller's SellerCD; {} when it was never set.</summary>
         static object GetSetup(Req r)
         {
-            Row setup = r.Store.Table("setups").FirstOrDefault(s => s.Get("SellerCD") == r.SellerCD && s.Get("name") == r["SetupNM"]);
+            Row setup = Stock.Find(r, "setups", "name", r["SetupNM"]);
             return setup == null ? new Row() : new Row { ["hmsVal_1"] = setup.Get("hmsVal_1") };
         }
 
@@ -45,7 +45,7 @@ namespace LabelService
             List<Row> setups = r.Store.Table("setups");
             for (int i = 0; i < Math.Min(names.Count, values.Count); i++)
             {
-                Row setup = setups.FirstOrDefault(s => s.Get("SellerCD") == r.SellerCD && s.Get("name") == names[i]);
+                Row setup = Stock.Find(r, "setups", "name", names[i]);
                 if (setup == null)
                 {
                     setups.Add(setup = new Row { ["SellerCD"] = r.SellerCD, ["name"] = names[i] });
