@@ -23,13 +23,16 @@ namespace cyvania.Controls
         private double toggleFontSize = 12d;
         private int currentPageCount = 0;
         private int currentItemCount = 0;
-        private int currentPage = 0;
+        // -1 until a page has been rendered, so SelectItem renders the page before it looks for
+        // the button.
+        private int currentPage = -1;
         private int selectedPage = 0;
         private int selectedItem = -1;
 
         public ZENMETROCategory()
         {
             InitializeComponent();
+            CategoryMaxItemCount = categoryMaxItemCount;
 
             Manager.Ins.cslog.EventsLog(MainForm, this.GetType().Name);
         }
@@ -38,11 +41,14 @@ namespace cyvania.Controls
         public int CategoryMaxItemCount
         {
             get { return categoryMaxItemCount; }
-            // Each assignment adds this many columns and buttons to the grid. The button's index
-            // is stored in its Uid for later lookup.
+            // Each assignment replaces the grid's columns and buttons with this many new ones. The
+            // button's index is stored in its Uid for later lookup.
             set
             {
                 categoryMaxItemCount = value;
+                CategoryGrid.Children.Clear();
+                CategoryGrid.ColumnDefinitions.Clear();
+                buttons.Clear();
                 for (int i = 0; i < value; i++)
                 {
                     CategoryGrid.ColumnDefinitions.Add(new ColumnDefinition()
@@ -104,19 +110,21 @@ namespace cyvania.Controls
         }
 
         /// <summary>
-        /// Resets the pages and the partly filled list, so items can be added again from page 0.
-        /// The selection fields are left as they are.
+        /// Resets the pages and the partly filled list and puts blank buttons back, so items can be
+        /// added again from page 0 and shown by the next render. The selection fields are left as
+        /// they are.
         /// </summary>
         public void Clear()
         {
             CategoryGrid.Children.Clear();
+            CategoryMaxItemCount = categoryMaxItemCount;
             items.Clear();
             tempItems.Clear();
 
             currentPageCount = 0;
             currentItemCount = 0;
 
-            currentPage = 0;
+            currentPage = -1;
         }
 
         /// <summary>

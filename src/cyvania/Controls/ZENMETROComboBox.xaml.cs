@@ -210,8 +210,7 @@ namespace cyvania.Controls
                 </ControlTemplate>
             ";
 
-            // Non-solid brushes convert to null, and String.Replace with a null replacement just
-            // removes the placeholder.
+            // Only a colour fits in the template text, so non-solid brushes convert to Transparent.
             xamlStr = ReplaceProperty(xamlStr, "__COMBOBOX_BACKGROUND__", ConvertToHexColor(ComboBoxBackground));
             xamlStr = ReplaceProperty(xamlStr, "__COMBOBOX_TOGGLE_BACKGROUND__", ConvertToHexColor(ComboBoxToggleBackground));
             xamlStr = ReplaceProperty(xamlStr, "__COMBOBOX_ITEM_PANEL_BACKGROUND__", ConvertToHexColor(ComboBoxItemPanelBackground));
@@ -220,13 +219,13 @@ namespace cyvania.Controls
             xamlStr = ReplaceProperty(xamlStr, "__COMBOBOX_TOGGLE_ICON_BACKGROUND__", ConvertToHexColor(ComboBoxToggleIconBackgroundColor));
             // Sets the width of the right-hand column that holds the arrow; the rest of the width
             // goes to the text area.
-            xamlStr = ReplaceProperty(xamlStr, "__COMBOBOX_TOGGLE_BUTTON_WIDTH__", ComboBoxToggleButtonWidth.ToString());
+            xamlStr = ReplaceProperty(xamlStr, "__COMBOBOX_TOGGLE_BUTTON_WIDTH__", ComboBoxToggleButtonWidth.ToString(System.Globalization.CultureInfo.InvariantCulture));
             // A single value rounds all four corners equally, e.g. 3 gives "3".
-            xamlStr = ReplaceProperty(xamlStr, "__COMBOBOX_RADIUS1__", $"{ComboBoxRadius}");
+            xamlStr = ReplaceProperty(xamlStr, "__COMBOBOX_RADIUS1__", FormattableString.Invariant($"{ComboBoxRadius}"));
             // CornerRadius order is top-left, top-right, bottom-right, bottom-left, so a radius of
             // 3 gives "3, 0, 0, 3": only the left corners of the text area are rounded, leaving
             // its right edge square against the arrow column.
-            xamlStr = ReplaceProperty(xamlStr, "__COMBOBOX_RADIUS2__", $"{ComboBoxRadius}, 0, 0, {ComboBoxRadius}");
+            xamlStr = ReplaceProperty(xamlStr, "__COMBOBOX_RADIUS2__", FormattableString.Invariant($"{ComboBoxRadius}, 0, 0, {ComboBoxRadius}"));
 
             ControlTemplate style = (ControlTemplate)XamlReader.Parse(xamlStr);
             this.MainComboBox.Template = style;
@@ -287,15 +286,15 @@ namespace cyvania.Controls
         }
 
         /// <summary>
-        /// Returns the brush colour as #AARRGGBB, e.g. opaque white gives "#FFFFFFFF". Returns null
-        /// for any brush that is not a SolidColorBrush.
+        /// Returns the brush colour as #AARRGGBB, e.g. opaque white gives "#FFFFFFFF". Returns
+        /// "Transparent" for any brush that is not a SolidColorBrush.
         /// </summary>
         private string ConvertToHexColor(Brush brush)
         {
             SolidColorBrush solidColorBrush = brush as SolidColorBrush;
             if (solidColorBrush == null)
             {
-                return null;
+                return "Transparent";
             }
 
             var color = solidColorBrush.Color;

@@ -34,7 +34,9 @@ namespace cyvania.Controls
 
         private int currentPageCount = 0;
         private int currentItemCount = 0;
-        private int currentPage = 0;
+        // -1 until a page has been rendered, so SelectItem renders the page before it looks for
+        // the button.
+        private int currentPage = -1;
 
         private int selectedPage = 0;
         private int selectedItem = -1;
@@ -42,6 +44,7 @@ namespace cyvania.Controls
         public ZENMETROPrinterCategory()
         {
             InitializeComponent();
+            CategoryMaxItemCount = categoryMaxItemCount;
             Manager.Ins.cslog.EventsLog(MainForm, GetType().Name);
         }
 
@@ -52,9 +55,11 @@ namespace cyvania.Controls
             get { return categoryMaxItemCount; }
             set
             {
-                // Each set appends columns and buttons and never removes the old ones, so setting
-                // it twice leaves twice as many buttons in the grid.
+                // Each set replaces the old columns and buttons with this many new ones.
                 categoryMaxItemCount = value;
+                CategoryGrid.Children.Clear();
+                CategoryGrid.ColumnDefinitions.Clear();
+                buttons.Clear();
                 for (int i = 0; i < value; i++)
                 {
                     CategoryGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
@@ -128,17 +133,18 @@ namespace cyvania.Controls
         }
 
         /// <summary>
-        /// Selection is not reset here; call ClearSelectedItem as well, or a later render can
-        /// highlight a stale index.
+        /// Blank buttons are put back for the next render. Selection is not reset here; call
+        /// ClearSelectedItem as well, or a later render can highlight a stale index.
         /// </summary>
         public void Clear()
         {
             CategoryGrid.Children.Clear();
+            CategoryMaxItemCount = categoryMaxItemCount;
             items.Clear();
             tempItems.Clear();
             currentPageCount = 0;
             currentItemCount = 0;
-            currentPage = 0;
+            currentPage = -1;
         }
 
         public void AddCategoryItem(string title, RoutedEventHandler action, string id = "")

@@ -131,7 +131,7 @@ namespace cyvania.Controls
                 // with an Image. After that, FirstToggleText reads back null because the content
                 // is no longer a string.
                 SetValue(FirstToggleImageProperty, value);
-                defaultFirstImage = null;
+                defaultFirstImage = value;
             }
         }
 
@@ -147,7 +147,7 @@ namespace cyvania.Controls
             {
                 SetValue(ThirdToggleImageProperty, value);
                 AddColumnDefinition();
-                defaultThirdImage = null;
+                defaultThirdImage = value;
             }
         }
 
@@ -162,8 +162,7 @@ namespace cyvania.Controls
             set
             {
                 SetValue(SecondToggleImageProperty, value);
-                AddColumnDefinition();
-                defaultSecondImage = null;
+                defaultSecondImage = value;
             }
         }
 
@@ -177,7 +176,7 @@ namespace cyvania.Controls
             }
             set
             {
-                selectedFirstImage = null;
+                selectedFirstImage = value;
             }
         }
 
@@ -191,7 +190,7 @@ namespace cyvania.Controls
             }
             set
             {
-                selectedThirdImage = null;
+                selectedThirdImage = value;
                 AddColumnDefinition();
             }
         }
@@ -206,7 +205,7 @@ namespace cyvania.Controls
             }
             set
             {
-                selectedSecondImage = null;
+                selectedSecondImage = value;
             }
         }
 

@@ -15,9 +15,8 @@ namespace cyvania.Controls
     public partial class ZENMETROVerticalCategory : UserControl
     {
         /// <summary>
-        /// This is the page size. Buttons are created only in the CategoryMaxItemCount setter, so
-        /// it must be set (for example from XAML) before RenderCategory is called, or the buttons
-        /// list stays empty.
+        /// This is the page size. The constructor creates this many buttons; setting
+        /// CategoryMaxItemCount (for example from XAML) replaces them.
         /// </summary>
         private int categoryMaxItemCount = 4;
 
@@ -54,6 +53,7 @@ namespace cyvania.Controls
         public ZENMETROVerticalCategory()
         {
             InitializeComponent();
+            CategoryMaxItemCount = categoryMaxItemCount;
             Manager.Ins.cslog.EventsLog(MainForm, this.GetType().Name);
         }
 
@@ -68,8 +68,11 @@ namespace cyvania.Controls
             set
             {
                 categoryMaxItemCount = value;
-                // Each assignment appends this many rows and buttons to the existing ones. The Uid
-                // is the row index, which OnClickButtonEvent reads back as the selected item.
+                // Each assignment replaces the existing rows and buttons with this many new ones.
+                // The Uid is the row index, which OnClickButtonEvent reads back as the selected item.
+                CategoryGrid.Children.Clear();
+                CategoryGrid.RowDefinitions.Clear();
+                buttons.Clear();
                 for (int i = 0; i < value; i++)
                 {
                     CategoryGrid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
@@ -138,11 +141,12 @@ namespace cyvania.Controls
         }
 
         /// <summary>
-        /// The selection is kept, and so is the buttons list.
+        /// The selection is kept; blank buttons are put back for the next render.
         /// </summary>
         public void Clear()
         {
             CategoryGrid.Children.Clear();
+            CategoryMaxItemCount = categoryMaxItemCount;
             items.Clear();
             tempItems.Clear();
             currentPageCount = 0;

@@ -13,8 +13,7 @@ namespace cyvania.ControlsSetting
     public partial class DraggableGrid : UserControl
     {
         /// <summary>
-        /// Tuples are stored as (idx, type, name, code), but AddItem fills them with name in the
-        /// type slot and type in the name slot.
+        /// Tuples are stored as (idx, type, name, code); type is the item's category.
         /// </summary>
         private readonly List<(int idx, string type, string name, string code)> productArray = new();
         public int currentPage = 0;
@@ -64,9 +63,9 @@ namespace cyvania.ControlsSetting
             MainGrid.Children.Add(grid);
         }
 
-        public void AddItem(int id, string name, string type, string code)
+        public void AddItem(int id, string type, string name, string code)
         {
-            productArray.Add((id, name, type, code));
+            productArray.Add((id, type, name, code));
         }
         public void ClearItems()
         {
@@ -133,9 +132,8 @@ namespace cyvania.ControlsSetting
         public void NextPage()
         {
             int listLength = productArray.Count;
-            // Last page index. With 40 items and size 20: ceil(41/20)-1 = 2, so a trailing empty
-            // page can be reached when the count is a multiple of the size.
-            int pageSize = (int)System.Math.Ceiling(((double)listLength + 1) / (double)this.pageSize) - 1;
+            // Last page index. With 40 items and size 20: ceil(40/20)-1 = 1.
+            int pageSize = (int)System.Math.Ceiling((double)listLength / (double)this.pageSize) - 1;
 
             if (currentPage >= (pageSize))
             {
