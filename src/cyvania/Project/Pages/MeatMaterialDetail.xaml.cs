@@ -27,8 +27,8 @@ namespace cyvania.Project.Pages
             InitializeComponent();
             Manager.Ins.cslog.EventsLog(MainForm, this.GetType().Name);
             // Setup runs on Loaded instead of in the constructor. Each Loaded adds the date and
-            // combo handlers again, so a page that is loaded more than once calls the same handler
-            // several times per change.
+            // combo handlers and each Unloaded removes them, so a page that is loaded more than
+            // once still calls each handler once per change.
             this.Loaded += Loadede_event;
             this.Unloaded += Unloaded_event;
         }
@@ -51,6 +51,10 @@ namespace cyvania.Project.Pages
 
         private void Unloaded_event(object sender, RoutedEventArgs e)
         {
+            InputFromDateInput.SelectedDateChanged -= InputFromDateInput_SelectedDateChanged;
+            InputToDateInput.SelectedDateChanged -= InputToDateInput_SelectedDateChanged;
+            StorageStateCombo.SelectionChanged -= Combo_SelectionChanged;
+            KindCombo.SelectionChanged -= Combo_SelectionChanged;
         }
 
         /// <summary>
@@ -83,7 +87,9 @@ namespace cyvania.Project.Pages
 		void SetupStorageStateCombo()
         {
             // Here "all" carries the text "전체" as its value, unlike the empty value on the stock
-            // page. The storage list is not cleared, so each load appends it again.
+            // page. The list is cleared first so a repeated load does not append it again.
+            StorageStateCombo.ClearItems();
+
             StorageStateCombo.AddComboBoxItem("전체", "전체");
 
             DataTable result = GetCodeListAPI.Request("상품보관방법");
@@ -140,12 +146,22 @@ namespace cyvania.Project.Pages
             }
 
             string text = PartNameTextBox.Text;
+            // The first entry of each combo is "전체", which narrows nothing.
+            string storage = StorageStateCombo.GetSelectedIndex() > 0 ? StorageStateCombo.GetSelectedItemText() : null; // 보관방법
+            string kind = KindCombo.GetSelectedIndex() > 0 ? KindCombo.GetSelectedItemText() : null;                    // 축종
 
-            // The storage and species combos are not passed: a filter argument is sent empty and
-            // only the dates and part-name text narrow the results.
+            // The input list takes no storage or species argument, so the server narrows by the
+            // dates and part-name text, and the rows are narrowed below by the names the combos show.
             var List = GetMaterialInputListAPI.Request(fromDateInput, toDateInput, "", text);
             // A null or empty response becomes an empty table, and the grid and count are cleared.
             DataTable result = ParsingGridData(List) ?? new DataTable();
+
+            string Field(DataRow row, string column) => result.Columns.Contains(column) ? row[column].ToString() : "";
+            foreach (DataRow row in result.Select())
+            {
+                if ((storage != null && Field(row, "primary_sgsFrozenNM") != storage) || (kind != null && Field(row, "primary_sgsKindNM") != kind))
+                    result.Rows.Remove(row);
+            }
 
             InputDetailGrid.ItemSource = result?.DefaultView;
 
@@ -163,8 +179,8 @@ namespace cyvania.Project.Pages
         /// <param name="prefix"></param>
         static internal void dc(object source, Dictionary<string, string> target, string prefix = "")
         {
-            // A null value still records its key, with an empty string, so a row keeps the same
-            // columns as its siblings.
+            // A null value still records its key, with an empty string. A null nested object
+            // records only its own key, not the primary_ fields its siblings have.
             if (source == null)
             {
                 target[prefix] = "";
@@ -235,8 +251,8 @@ namespace cyvania.Project.Pages
             // 데이터가 없는 경우 빈 DataTable 반환
             if (Dit.Count == 0 || Dit == null) return DataTable;
 
-            // 열 동적 생성 (첫 번째 행 기준)
-            foreach (string anyData in Dit[0].Keys)
+            // 열 동적 생성 (모든 행의 키 기준, 첫 행에 없는 키도 포함)
+            foreach (string anyData in Dit.SelectMany(aDit => aDit.Keys).Distinct())
             {
                 DataTable.Columns.Add(anyData, typeof(string));
             }

@@ -169,8 +169,7 @@ namespace cyvania.Project.Pages
         /// </summary>
 		void AddInputButton_Click(Object sender, RoutedEventArgs e)
         {
-            // At least one row must be selected; the bundle button below has no such check and can
-            // send an empty list.
+            // At least one row must be selected; the bundle button below checks the same.
             if (InputTargetGrid.dataGrid.SelectedItems.Count < 1)
             {
                 ZENMETROMessageBox.Info("경고", "추가  구성할 내역을 선택해주세요!");
@@ -205,6 +204,12 @@ namespace cyvania.Project.Pages
 		/// </summary>
 		void GroupInputButton_Click(Object sender, RoutedEventArgs e)
         {
+            if (InputTargetGrid.dataGrid.SelectedItems.Count < 1)
+            {
+                ZENMETROMessageBox.Info("경고", "묶음 구성할 내역을 선택해주세요!");
+                return;
+            }
+
             List<string> indexs = new List<string>();
             foreach (DataRowView dr in InputTargetGrid.dataGrid.SelectedItems)
             {

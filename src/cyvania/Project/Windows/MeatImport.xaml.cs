@@ -23,6 +23,11 @@ namespace cyvania.Project.Windows
         public string BarCD = "";
 
         private readonly SerialPort Sp_Scan;
+        /// <summary>
+        /// True when the last scanned piece ended its line (CR or LF), so the next piece starts a
+        /// new trace number instead of continuing the one in the text box.
+        /// </summary>
+        private bool scanEnded = true;
         public MeatImport(SerialPort sp_Scan = null, string barCD = "")
         {
             InitializeComponent();
@@ -153,13 +158,18 @@ namespace cyvania.Project.Windows
                         // DataReceived is raised on a serial-port worker thread, so the text box
                         // update has to be marshalled to the UI thread. A single Read returns only
                         // the bytes available at that moment, so one scan may arrive over more
-                        // than one event.
+                        // than one event: the pieces are joined until one ends the line.
                         Dispatcher.BeginInvoke(new Action(() =>
                         {
                             // Setting the text raises CattleNoTextBox_TextChanged, which marks the
                             // lookup as failed, so every scan needs a fresh lookup before import.
                             if(!string.IsNullOrEmpty(readLine))
-                                this.CattleNoTextBox.Text = readLine;
+                            {
+                                string text = scanEnded ? readLine.TrimStart('\r', '\n') : this.CattleNoTextBox.Text + readLine;
+                                scanEnded = readLine.EndsWith("\r") || readLine.EndsWith("\n");
+                                if(text != "")
+                                    this.CattleNoTextBox.Text = text;
+                            }
 
                         }), null);
                     }

@@ -140,11 +140,11 @@ namespace cyvania.Project.Windows
 
 		private void ProductFromDateInput_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
 		{
-			// Compares the from-date with itself, so the condition is never true and every change
-			// refreshes the grid.
-			if(ProductFromDateInput.GetSelectedDate() > ProductFromDateInput.GetSelectedDate())
+			// A from-date later than the to-date moves the to-date up to match; the reload then
+			// comes from the to-date's own change event.
+			if(ProductFromDateInput.GetSelectedDate() > ProductToDateInput.GetSelectedDate())
 			{
-				ProductFromDateInput.SelectDate(ProductFromDateInput.GetSelectedDate(), true);
+				ProductToDateInput.SelectDate(ProductFromDateInput.GetSelectedDate(), true);
 			}
 			else
 			{
@@ -186,6 +186,7 @@ namespace cyvania.Project.Windows
 		/// </summary>
 		private void LabelPrintButton_Click(object sender, RoutedEventArgs e)
 		{
+			ZENMETROProgressBox progress = null;
 			try
 			{
 
@@ -199,7 +200,7 @@ namespace cyvania.Project.Windows
 				int total = ProductDetailGrid.dataGrid.SelectedItems.Count;
 				int intCnt = 1;
 
-				ZENMETROProgressBox progress = new ZENMETROProgressBox
+				progress = new ZENMETROProgressBox
 				{
 					ProduceState = ZENMETROProgressBox.EProduceState.IDLE
 				};
@@ -209,7 +210,9 @@ namespace cyvania.Project.Windows
 				progress.Show();
 
 
-				foreach(var dr in ProductDetailGrid.dataGrid.SelectedItems)
+				// A copy of the selection is walked, since DoEvents below lets a click on the grid
+				// change the live list.
+				foreach(var dr in new ArrayList(ProductDetailGrid.dataGrid.SelectedItems))
 				{
 					progress.ProgressLB.Content = $"발행중({intCnt}/{total})";
 					DataRowView row = (DataRowView)dr;
@@ -256,9 +259,10 @@ namespace cyvania.Project.Windows
 					}
 
 					// This check runs inside the row loop, so with nothing configured it stops at
-					// the first row and the progress box stays open.
+					// the first row, closing the progress box.
 					if(LabelConfigList.Count <= 0)
 					{
+						progress.Hide();
 						ZENMETROMessageBox.Info("발행 실패", "프린터 정보와 라벨정보를 설정해주세요.");
 						return;
 					}
@@ -280,6 +284,7 @@ namespace cyvania.Project.Windows
 			}
 			catch(Exception)
 			{
+				progress?.Hide();
 				ZENMETROMessageBox.Error("재발행 실패", "재발행중 문제가 발생했습니다");
 			}
 
@@ -293,9 +298,9 @@ namespace cyvania.Project.Windows
 		private void LabelDeleteButton_Click(object sender, RoutedEventArgs e)
 		{
 			int cnt = ProductDetailGrid.dataGrid.SelectedItems.Count;
-			// Holds the grid's live selection list, which is enumerated below while the grid is
-			// still bound.
-			IList outParam = ProductDetailGrid.dataGrid.SelectedItems;
+			// Holds a copy of the grid's selection, since DoEvents in the loop below lets a click on
+			// the grid change the live list.
+			IList outParam = new ArrayList(ProductDetailGrid.dataGrid.SelectedItems);
 
 			if(cnt <= 0)
 			{

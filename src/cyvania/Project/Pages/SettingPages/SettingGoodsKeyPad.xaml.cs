@@ -277,9 +277,13 @@ namespace cyvania.Project.Pages.SettingPages
                 contextMenu.PlacementTarget = DropdownButton;
                 contextMenu.Placement = PlacementMode.Bottom;
                 contextMenu.IsOpen = true;
-                contextMenu.Closed += (s, args) => DropdownButton.IsChecked = false;
+                // The menu is shared, so the handler is removed first to keep a single one attached.
+                contextMenu.Closed -= DropdownMenu_Closed;
+                contextMenu.Closed += DropdownMenu_Closed;
             }
         }
+
+        private void DropdownMenu_Closed(object sender, RoutedEventArgs e) => DropdownButton.IsChecked = false;
 
 
 
