@@ -63,6 +63,9 @@ namespace cyvania.Tests
 
             db.DeleteItem(PackId(db, "C"));
             Assert.Equal(new[] { "1:D2", "2:B", "3:A" }, PackWeights(db));
+
+            db.UpdateItem(PackId(db, "D2"), "9", "D2");
+            Assert.Equal(new[] { "1:B", "2:A", "3:D2" }, PackWeights(db));
         }
 
         [Fact]

@@ -111,8 +111,9 @@ namespace cyvania.Project.DBControl
                     _sqlite.Command(@"UPDATE setting_pack SET pack_order = pack_order - 1 " +
                        $"WHERE {PACK_ORDER} > {nCurOrder} AND {PACK_ORDER} <= {nOrder}");
 
-                    // A target past the end is clamped to max+1 of the other rows so no gap opens.
-                    int nTo = (nMaxOrder < nOrder) ? (nMaxOrder + 1) : nOrder;
+                    // A target past the end is clamped to max+1 of the other rows, read again after
+                    // they closed up, so no gap opens.
+                    int nTo = (nMaxOrder < nOrder) ? (GetMaxOrder(idx) + 1) : nOrder;
                     _sqlite.Command($"UPDATE {TABLE_NAME} SET {PACK_ORDER} = {nTo},  {PACK_WEIGHT} = '{EscapeSql(weight)}' WHERE {_ID} = '{EscapeSql(idx)}'");
                 }
                 else

@@ -55,6 +55,7 @@ namespace cyvania.Project.DBControl
                 , (PRINTER_LABEL_NAME, printer_label_name)
                 , (PRINTER_TYPE, printer_type)
                 );
+            _sqlite.Close();
         }
         /// <summary>
         /// Overwrites all six columns of the row whose _id equals idx; the number is the first
@@ -76,6 +77,7 @@ namespace cyvania.Project.DBControl
                 , (PRINTER_LABEL_NAME, printer_label_name)
                 , (PRINTER_TYPE, printer_type)
                 );
+            _sqlite.Close();
         }
 
         /// <summary>
@@ -88,13 +90,16 @@ namespace cyvania.Project.DBControl
             Clause clause = new Clause();
             clause.AddWhere("and", _ID, "=", cloud_index);
             _sqlite.Delete(TABLE_NAME, clause);
+            _sqlite.Close();
         }
         public DataTable GetItems()
         {
 
             SQLite _sqlite = new SQLite("database.db");
             MELBELIO.Library.Database.Clause clause = new MELBELIO.Library.Database.Clause();
-            return _sqlite.Select(TABLE_NAME, clause);
+            DataTable items = _sqlite.Select(TABLE_NAME, clause);
+            _sqlite.Close();
+            return items;
         }
     }
 }

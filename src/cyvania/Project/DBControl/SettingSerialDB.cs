@@ -3,8 +3,8 @@ using MELBELIO.Library.Database;
 
 namespace cyvania.Project.DBControl {
     /// <summary>
-    /// Each instance method opens its own connection to database.db. Only the constructor closes
-    /// the connection it opens.
+    /// Each instance method, like the constructor, opens its own connection to database.db and
+    /// closes it before it returns.
     /// </summary>
     public class SettingSerialDB {
         public const string TABLE_NAME = "setting_serial";
@@ -45,10 +45,12 @@ namespace cyvania.Project.DBControl {
             var clause = new Clause();
             clause.AddWhere("and", TYPE, "=", type);
             clause.AddWhere("and", "_id", "<>", idx);
-            // This result is never used. The same query runs again on the return line.
+            // This result is never used. The same query runs again for the table returned.
             var items = sqLite.Select(TABLE_NAME, clause);
             
-            return sqLite.Select(TABLE_NAME, clause);
+            var result = sqLite.Select(TABLE_NAME, clause);
+            sqLite.Close();
+            return result;
         }
 
         /// <summary>
@@ -59,6 +61,7 @@ namespace cyvania.Project.DBControl {
             // The parameter order differs from the column order: type, add_data, port, and so on.
             // Callers must follow the signature.
             sqLite.Insert(TABLE_NAME, (TYPE, type), (PORT, port), (RATE, rate), (BIT, bit), (PARITY, parity), (STOP_BIT, stop_bit), (ADD_DATA, add_data));
+            sqLite.Close();
         }
 
         /// <summary>
@@ -69,6 +72,7 @@ namespace cyvania.Project.DBControl {
             var clause = new Clause();
             clause.AddWhere("and", "_id", "=", idx);
             sqLite.Update2(TABLE_NAME, clause, (TYPE, type), (PORT, port), (RATE, rate), (BIT, bit), (PARITY, parity), (STOP_BIT, stop_bit), (ADD_DATA, add_data));
+            sqLite.Close();
         }
 
         /// <summary>
@@ -80,6 +84,7 @@ namespace cyvania.Project.DBControl {
             var clause = new Clause();
             clause.AddWhere("and", "_id", "=", idx);
             sqLite.Delete(TABLE_NAME, clause);
+            sqLite.Close();
         }
 
         /// <summary>
@@ -91,7 +96,9 @@ namespace cyvania.Project.DBControl {
             // Port is stored as TEXT, so this sorts by string order. For example, "COM10" comes
             // before "COM2".
             clause.SetOrder(PORT, Clause.OrderType.ASC);
-            return sqLite.Select(TABLE_NAME, clause);
+            var items = sqLite.Select(TABLE_NAME, clause);
+            sqLite.Close();
+            return items;
         }
     }
 }

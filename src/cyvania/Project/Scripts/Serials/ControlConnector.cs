@@ -124,8 +124,8 @@ namespace cyvania.Project.Scripts.Serials
 			}
 			else
 			{
+				// Connect has already raised the disconnect event for this failed attempt.
 				ReconnectionTimer.Start();
-				OnDisConnectMethod.Invoke();
 			}
 		}
 
@@ -144,8 +144,6 @@ namespace cyvania.Project.Scripts.Serials
 				if(string.IsNullOrEmpty(data))
 				{
 					Communicate();
-					Port.DiscardInBuffer();
-					Port.DiscardOutBuffer();
 					OnConnectMethod.Invoke();
 
 					return;
@@ -154,8 +152,6 @@ namespace cyvania.Project.Scripts.Serials
 				Console.WriteLine(DateTime.Now.ToString() + " " + string.Join(",", data));
 
 				OnReceiveControl.Invoke(data);
-				Port.DiscardInBuffer();
-				Port.DiscardOutBuffer();
 				Communicate();
 
 				OnConnectMethod.Invoke();
@@ -175,15 +171,19 @@ namespace cyvania.Project.Scripts.Serials
 			}
 		}
 
-		public void SendCommned(string commend)
+		/// <summary>
+		/// Returns false when the write fails, such as on a closed or missing port.
+		/// </summary>
+		public bool SendCommned(string commend)
 		{
 			try
 			{
 				Port.Write(commend);
+				return true;
 			}
 			catch
 			{
-
+				return false;
 			}
 		}
 
