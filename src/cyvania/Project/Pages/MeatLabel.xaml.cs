@@ -176,8 +176,8 @@ namespace cyvania.Project.Pages
             GoodsPad.CateId = id;
             GoodsPad.ClearItems();
             GoodsPad.ClearPage();
-            // result?.Rows! throws when the API returns null.
-            foreach (DataRow row in result?.Rows!)
+            // A null result (e.g. a network error) leaves the pad empty.
+            foreach (DataRow row in result?.Rows ?? new DataTable().Rows)
             {
                 int rowId = DataConverter.ToInt(row["hmaIdx"]);
                 string gNM = row["hmaNM"].ToString()!;
@@ -462,7 +462,7 @@ namespace cyvania.Project.Pages
                 sp_Scan.DataBits = int.Parse(st["bit"].ToString());
                 sp_Scan.Parity = commonFunc.GetParityByString(st["parity"].ToString());
                 sp_Scan.StopBits = commonFunc.GetStopBitByString(st["stop_bit"].ToString());
-                sp_sale.ReadTimeout = 1000;
+                sp_Scan.ReadTimeout = 1000;
                 Connect_ScanSerial();
             }
         }
@@ -844,9 +844,12 @@ namespace cyvania.Project.Pages
                 {
                     sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
                     sp_sale.Close();
-                    ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
-                    WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
-                    ZENMETROMessageBox.Error("저울 통신 실패", "저울 연결에 문제가 생겼습니다");
+                    this.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
+                        WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
+                        ZENMETROMessageBox.Error("저울 통신 실패", "저울 연결에 문제가 생겼습니다");
+                    }));
                     return;
                 }
             }
@@ -854,9 +857,12 @@ namespace cyvania.Project.Pages
             {
                 sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
                 sp_sale.Close();
-                ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
-                WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
-                ZENMETROMessageBox.Error("저울 통신 실패", "저울 시리얼 연결에 실패하였습니다.\n관리자에게 문의하여 주시기 바랍니다.");
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
+                    WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
+                    ZENMETROMessageBox.Error("저울 통신 실패", "저울 시리얼 연결에 실패하였습니다.\n관리자에게 문의하여 주시기 바랍니다.");
+                }));
             }
         }
 
@@ -874,10 +880,11 @@ namespace cyvania.Project.Pages
                 {
                     case "EC-D":
                         // Frames shorter than 17 characters keep the weight currently shown, so a
-                        // partial line does not reset the display.
+                        // partial line does not reset the display. The shown weight includes the
+                        // pack weight, which the caller adds again, so it is taken off here.
                         if (Result.Length < 17)
                         {
-                            return commonFunc.DoubleParse(WeightTextBox.Text);
+                            return commonFunc.DoubleParse(WeightTextBox.Text) - commonFunc.DoubleParse(PackWeightCategory.Tag as string);
                         }
                         // EC-D sends grams in the 5 characters from index 10. For example, "01250"
                         // becomes 1.25 in kg mode, rounded to 2 decimals.
@@ -906,7 +913,7 @@ namespace cyvania.Project.Pages
                     case "CAS플랫폼저울":
                         if (Result.Length < 17)
                         {
-                            return commonFunc.DoubleParse(WeightTextBox.Text);
+                            return commonFunc.DoubleParse(WeightTextBox.Text) - commonFunc.DoubleParse(PackWeightCategory.Tag as string);
                         }
                         // These models send 7 characters from index 10. CL5200 and CL5100 send
                         // grams, which are divided by 1000 for kg. The other models send kg, which
@@ -938,16 +945,16 @@ namespace cyvania.Project.Pages
         }
 
         /// <summary>
-        /// Runs only for the SWII-6CS path. isPrinted is checked first and then set before the
-        /// print, so the repeated stable frames queued on the Dispatcher cannot print the same load
-        /// twice.
+        /// Runs only for the SWII-6CS path. isPrinted is checked first, checked again inside the
+        /// queued callback and set before the print, so the repeated stable frames queued on the
+        /// Dispatcher cannot print the same load twice.
         /// </summary>
         private void CheckStability()
         {
             if (isPrinted) return;
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (isStable && SettingManualPrintToggle.GetValue().ToString() == "자동발행")
+                if (!isPrinted && isStable && SettingManualPrintToggle.GetValue().ToString() == "자동발행")
                 {
                     if (string.IsNullOrEmpty(inputContainer.투입부모인덱스) || string.IsNullOrEmpty(productContainer.품목인덱스))
                     {
@@ -1402,7 +1409,8 @@ namespace cyvania.Project.Pages
             // double.Parse throws on text such as "." or "-". Callers in TextChanged handlers
             // catch this through the try block in Amouncal_TextChanged.
             double cost = double.Parse(CostTextBox.Text.ToString());
-            double discount = double.Parse(DiscountTextBox.Text);
+            // The discount box is cleared when it gets focus; an empty discount counts as 0.
+            double discount = string.IsNullOrEmpty(DiscountTextBox.Text) ? 0 : double.Parse(DiscountTextBox.Text);
             string? mod = "0";
             mod = PackWeightCategory.Tag as string;
             공중량 = mod;
@@ -1535,9 +1543,9 @@ namespace cyvania.Project.Pages
             string selectedWeightMode = WeightModeCombo.GetSelectedItemData()?.ToString() ?? "";
             string fullSaleText = SaleTextBox.Text;
 
-            // Every non-digit is removed, including a decimal point, so "1.25kg" becomes "125"
-            // plus the unit.
-            string numericOnly = new string(fullSaleText.Where(char.IsDigit).ToArray());
+            // Every character except digits and the decimal point is removed, so "1.25kg" becomes
+            // "1.25" plus the unit.
+            string numericOnly = new string(fullSaleText.Where(c => char.IsDigit(c) || c == '.').ToArray());
 
             SaleTextBox.Text = numericOnly + selectedWeightMode;
             Amouncal();
@@ -1582,10 +1590,9 @@ namespace cyvania.Project.Pages
             }
             else
             {
-                // Rows[0] is read without a count check, so an empty result for the goods item
-                // throws here.
+                // A goods item that cannot be loaded (null or no rows) keeps the typed day count.
                 DataTable dt = GetGoodsListAPI.Request(productContainer.품목인덱스, "", "", "", "");
-                string expDate = dt.Rows[0]["hgsLimitDT"].ToString()!;
+                string expDate = (dt == null || dt.Rows.Count < 1) ? ExpiryDayTextBox.Text : dt.Rows[0]["hgsLimitDT"].ToString()!;
 
                 // Setting the text raises ExpiryDayTextBox_TextChanged, which calls back in with
                 // TextMode true and recomputes from the same value.
@@ -1694,7 +1701,9 @@ namespace cyvania.Project.Pages
         private void DeleteProductButton_Click(object sender, RoutedEventArgs e)
         {
             int selectedRowCount = ProduceGrid.dataGrid.SelectedItems.Count;
-            IList selectedRow = ProduceGrid.dataGrid.SelectedItems;
+            // A copy of the selection, because DoEvents in the loop below lets a grid click change
+            // the live collection while it is enumerated.
+            IList selectedRow = new ArrayList(ProduceGrid.dataGrid.SelectedItems);
             if (selectedRowCount <= 0)
             {
                 ZENMETROMessageBox.Info("정보", "삭제 하실 생산내역을 선택 바랍니다.");
@@ -1800,7 +1809,7 @@ namespace cyvania.Project.Pages
         private void SetProduceGoodsInfo(string goodsIndex)
         {
             DataTable dt = GetGoodsListAPI.Request(goodsIndex, "", "", "", "")!;
-            if (dt.Rows.Count < 1)
+            if (dt == null || dt.Rows.Count < 1)
             {
                 ZENMETROMessageBox.Error("품목 정보 조회 실패", "품목을 불러오지 못했습니다.\n다시 시도해주시거나 품목이 존재하는지 확인해주세요!");
                 return;
@@ -2294,6 +2303,7 @@ namespace cyvania.Project.Pages
                     }
                     if (labelConfigs.Count <= 0)
                     {
+                        proBox.Hide();
                         ZENMETROMessageBox.Info("발행 실패", "프린터 정보와 라벨정보를 확인해주세요.");
                         return;
                     }
@@ -2426,9 +2436,9 @@ namespace cyvania.Project.Pages
             UpdateProduceGrid();
         }
         /// <summary>
-        /// Reloads the selected material input and shows its new remaining weight. The item is
-        /// added to InputNoCombo again and selected, so the combo label reflects the updated
-        /// weight. Any failure is ignored.
+        /// Reloads the selected material input and shows its new remaining weight. InputNoCombo is
+        /// loaded again for the input's date with the item selected, so the combo labels reflect
+        /// the updated weights without duplicate entries. Any failure is ignored.
         /// </summary>
         public void ChangeLestWeight()
         {
@@ -2445,18 +2455,8 @@ namespace cyvania.Project.Pages
                     return;
                 }
                 DataRow row = dataTable.Rows[0];
-                string name = row["primary_sgsCattleNO"].ToString() + " / " + row["primary_sgsGoodsNM"].ToString() + " / " + row["imiLestWeightK"].ToString();
-                var data = new
-                {
-                    Name = name,
-                    Idx = row["imiIdx"].ToString()!,
-                    CD = row["imiCD"].ToString()!,
-                    CattleNo = row["primary_sgsCattleNO"].ToString()!,
-                    Weight = row["imiLestWeightK"].ToString()!,
-                };
                 LestWeightLabel.Content = row["imiLestWeightK"];
-                InputNoCombo.AddComboBoxItem(name, data);
-                InputNoCombo.SelectValue(data);
+                SetupInputNoCombo(row["imiDT"].ToString()!, row["imiIdx"].ToString()!);
 
             }
             catch (Exception)
