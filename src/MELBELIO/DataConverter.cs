@@ -127,8 +127,8 @@ namespace MELBELIO
 
             if (obj is JArray jArray && jArray.Count > 0)
             {                
-                // Columns come only from the first object, so a property that appears only in a
-                // later item makes the row assignment throw.
+                // Columns come from the first object; a property that appears only in a later
+                // item gets its column when that item is reached.
                 JObject firstObject = (JObject)jArray[0];
                 
                 foreach (JProperty property in firstObject.Properties())
@@ -142,6 +142,8 @@ namespace MELBELIO
                     
                     foreach (JProperty property in item.Properties())
                     {
+                        if (!dataTable.Columns.Contains(property.Name))
+                            dataTable.Columns.Add(property.Name);
                         // Nested objects and arrays are stored as their JSON text.
                         row[property.Name] = property.Value.ToString();
                     }

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Data.SQLite;
 using System.Linq;
 using System.Security.Cryptography;
 using cyvania.Project.DBControl;
 using MELBELIO;
+using MELBELIO.Library.Database;
 using Newtonsoft.Json.Linq;
 using TORMENIX.Database.DBControl;
 using Xunit;
@@ -14,6 +17,20 @@ namespace cyvania.Tests
     [Collection("station")]
     public class LocalDbTests
     {
+        /// <summary>How many of the connections that the action opens are still open after it.</summary>
+        static int LeftOpen(Action action)
+        {
+            var open = new HashSet<object>();
+            SQLiteConnectionEventHandler track = (sender, e) =>
+            {
+                if (e.EventType == SQLiteConnectionEventType.Opened) open.Add(sender);
+                if (e.EventType == SQLiteConnectionEventType.Closed) open.Remove(sender);
+            };
+            SQLiteConnection.Changed += track;
+            try { action(); } finally { SQLiteConnection.Changed -= track; }
+            return open.Count;
+        }
+
         [Fact]
         public void StationDefaultsAreKeptAndFallBackWhenUnsetOrEmpty()
         {
@@ -23,6 +40,7 @@ namespace cyvania.Tests
             var reread = new DefaultSettingDB();
             Assert.Equal("g", reread.WeightUnit);
             Assert.Equal("1", reread.ProductEA);
+            Assert.Equal(0, LeftOpen(() => reread.MinWight.ToString()));
         }
 
         [Fact]
@@ -34,6 +52,7 @@ namespace cyvania.Tests
             var reread = new CSLogin();
             Assert.Equal("token-id-1", reread.token_id);
             Assert.Equal("api-token-1", reread.token);
+            Assert.Equal(0, LeftOpen(() => reread.token.ToString()));
         }
 
         static string[] PackWeights(SettingPackDB db) => db.GetItems().Rows.Cast<DataRow>()
@@ -101,7 +120,7 @@ namespace cyvania.Tests
         [Fact]
         public void SystemLogIsFoundByMessageQueryAndDateAndCleared()
         {
-            Manager.Log("LocalDbTests", "일반", "scale it's ready", "SELECT 1");
+            Assert.Equal(0, LeftOpen(() => Manager.Log("LocalDbTests", "일반", "scale it's ready", "SELECT 1")));
             Manager.ErrorLog("LocalDbTests", "오류", "printer offline", "PRINT");
             Assert.Single(SystemLogDB.GetItems("it's ready").Rows);
             DataRow error = SystemLogDB.GetItems(query: "PRINT").Rows.Cast<DataRow>().Single();
@@ -111,6 +130,15 @@ namespace cyvania.Tests
 
             new SystemLogDB().DeleteItem();
             Assert.Empty(SystemLogDB.GetItems().Rows);
+        }
+
+        [Fact]
+        public void AFailedReadThrowsWhileAReadOfNoRowsIsEmpty()
+        {
+            var db = new SQLite();
+            Assert.Empty(db.SelectQuery("SELECT sl_kind FROM system_log WHERE sl_kind = '없음'").Rows);
+            Assert.ThrowsAny<SQLiteException>(() => db.SelectQuery("SELECT sl_kind FROM system_logs"));
+            db.Close();
         }
 
         [Fact]

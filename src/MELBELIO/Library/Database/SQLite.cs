@@ -169,7 +169,7 @@ namespace MELBELIO.Library.Database
             
             try
             {
-                SQLiteCommand command = new SQLiteCommand(sql, connection);
+                using SQLiteCommand command = new SQLiteCommand(sql, connection);
                 int rows = command.ExecuteNonQuery();
 
                 return rows;
@@ -182,20 +182,12 @@ namespace MELBELIO.Library.Database
 
         public DataTable ReadCommand(string sql)
         {
-
-            try
-            {
-                SQLiteCommand command = new SQLiteCommand(sql, connection);
-                SQLiteDataReader rdr = command.ExecuteReader();
-                DataTable dt = new DataTable();
-                dt.Load(rdr);
-                rdr.Close();
-                return dt;
-            }
-            catch(Exception e)
-            {
-                return new DataTable();
-            }
+            using SQLiteCommand command = new SQLiteCommand(sql, connection);
+            using SQLiteDataReader rdr = command.ExecuteReader();
+            DataTable dt = new DataTable();
+            dt.Load(rdr);
+            rdr.Close();
+            return dt;
         }
     }
 }

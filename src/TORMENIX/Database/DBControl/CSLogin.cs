@@ -88,9 +88,11 @@ namespace TORMENIX.Database.DBControl
                 settingIndex = db.Insert(tableName).ToString();
                 if (settingIndex.Equals("-1"))
                 {
+                    db.Close();
                     throw new Exception("Faild create setting data row");
                 }
             }
+            db.Close();
         }
 
 
@@ -120,6 +122,7 @@ namespace TORMENIX.Database.DBControl
                 SQLite db = new SQLite();
                 Clause clauses = new Clause(key);
                 DataTable dt = db.Select(tableName, clauses);
+                db.Close();
 
                 if (dt.Rows.Count > 0)
                 {

@@ -170,9 +170,11 @@ namespace TORMENIX.Database.DBControl
                 settingIndex = db.Insert(tableName).ToString();
                 if (settingIndex.Equals("-1"))
                 {
+                    db.Close();
                     throw new Exception("Faild create setting data row");
                 }
             }
+            db.Close();
         }
 
 
@@ -203,6 +205,7 @@ namespace TORMENIX.Database.DBControl
                 SQLite db = new SQLite();
                 Clause clauses = new Clause(key);
                 DataTable dt = db.Select(tableName, clauses);
+                db.Close();
 
                 if (dt.Rows.Count > 0)
                 {

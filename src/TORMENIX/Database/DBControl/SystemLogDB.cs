@@ -43,6 +43,7 @@ namespace TORMENIX.Database.DBControl
                 (SL_CONTENT, sl_content),
                 (SL_QUERY, sl_query)
             );
+            db.Close();
         }
 
         public void DeleteItem()
@@ -53,6 +54,7 @@ namespace TORMENIX.Database.DBControl
             // clears the table.
             wheres.AddWhere("and", "_id", "<>", "0");
             db.Delete(TABLE_NAME, wheres);
+            db.Close();
         }
 
         /// <summary>
@@ -70,7 +72,9 @@ namespace TORMENIX.Database.DBControl
             if (!string.IsNullOrEmpty(date))
                 wheres.AddBetween("and", "reg_date", date + " 00:00:00", date+" 23:59:59");
 
-            return db.Select(TABLE_NAME, wheres);
+            DataTable dt = db.Select(TABLE_NAME, wheres);
+            db.Close();
+            return dt;
         }
     }
 }
