@@ -27,14 +27,13 @@ namespace MELBELIO.Scripts.Common
         public string GetWeight(string Weight, string FromUnit = "g", string ToUnit = "g")
         {
 
-            var tempWeight = Weight;
             double retWeight = 0;
             try
             {
 
                 // Weight is parsed with the current culture, so a separator that does not match
                 // the culture fails and falls through to "0".
-                double weight = double.Parse(tempWeight);
+                double weight = double.Parse(Weight);
 
                 // A kg input is scaled to grams through decimal so that values like 1.1 kg come
                 // out as exactly 1100 rather than a binary near-miss; a g input is cut to two
@@ -45,7 +44,7 @@ namespace MELBELIO.Scripts.Common
                     weight = Math.Floor((weight * 100)) / 100;
 
 
-                double retureValue = 0;
+                double step = 0;
 
                 // The divisor is a step size in grams. 1000 keeps whole kilograms, 100 keeps one
                 // kg decimal, 10 keeps two and 1 keeps three. An unknown setting behaves like two
@@ -70,7 +69,7 @@ namespace MELBELIO.Scripts.Common
                         break;
                 }
 
-                retureValue = double.Parse(divideValue);
+                step = double.Parse(divideValue);
 
 
                 // Example with step 100: 1234.56 g gives 12.3456 steps, so ceiling gives 1300,
@@ -79,16 +78,16 @@ namespace MELBELIO.Scripts.Common
                 switch (weightPrecisionMode)
                 {
                     case "올림":
-                        retWeight = (Math.Ceiling(weight / retureValue)) * retureValue;
+                        retWeight = (Math.Ceiling(weight / step)) * step;
                         break;
                     case "버림":
-                        retWeight = Math.Truncate(weight / retureValue) * retureValue;
+                        retWeight = Math.Truncate(weight / step) * step;
                         break;
                     case "반올림":
-                        retWeight = (Math.Round(weight / retureValue)) * retureValue;
+                        retWeight = (Math.Round(weight / step)) * step;
                         break;
                     default:
-                        retWeight = (Math.Round(weight / retureValue)) * retureValue;
+                        retWeight = (Math.Round(weight / step)) * step;
                         break;
                 }
 
