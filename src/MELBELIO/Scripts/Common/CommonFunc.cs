@@ -779,20 +779,20 @@ namespace MELBELIO.Scripts.Common
         /// </summary>
         public string GetMacAddr()
         {
-            string retIP = "";
+            string retMac = "";
             try
             {
 
-                retIP = NetworkInterface.GetAllNetworkInterfaces().Where(nic => nic.OperationalStatus == OperationalStatus.Up).Select(nic => nic.GetPhysicalAddress().ToString()).FirstOrDefault();
+                retMac = NetworkInterface.GetAllNetworkInterfaces().Where(nic => nic.OperationalStatus == OperationalStatus.Up).Select(nic => nic.GetPhysicalAddress().ToString()).FirstOrDefault();
             }
             catch
             {
                 NetworkInterface[] nicArr = NetworkInterface.GetAllNetworkInterfaces();
-                retIP = nicArr[0].GetPhysicalAddress().ToString();
+                retMac = nicArr[0].GetPhysicalAddress().ToString();
 
             }
 
-            return retIP;
+            return retMac;
         }
 
         /// <summary>
@@ -801,8 +801,8 @@ namespace MELBELIO.Scripts.Common
         /// </summary>
         public string GetIP()
         {
-            string macaddr = Dns.GetHostName();
-            IPHostEntry host = Dns.GetHostEntry(macaddr);
+            string hostName = Dns.GetHostName();
+            IPHostEntry host = Dns.GetHostEntry(hostName);
             IPAddress[] ipArr = host.AddressList;
             return ipArr[ipArr.Length - 1].ToString();
 
