@@ -353,8 +353,7 @@ namespace MELBELIO.Scripts.Common
         {
             Dictionary<string, string> tempDic;
 
-            string Idx = prbIdx;
-            tempDic = GetLabelPrintDataAPI.Request(mode, Idx);
+            tempDic = GetLabelPrintDataAPI.Request(mode, prbIdx);
 
             foreach (KeyValuePair<string, string> kvp in tempDic)
             {
