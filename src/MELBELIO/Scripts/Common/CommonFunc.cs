@@ -187,12 +187,12 @@ namespace MELBELIO.Scripts.Common
             // the non-ZPL setup path for configs built by this method.
             string leftMagin = "0";
             string topMagin = "0";
-            string zplYet = "N";
+            string zplYN = "N";
 
 
             retClass.상단여백 = topMagin;
             retClass.좌측여백 = leftMagin;
-            retClass.ZPL여부 = zplYet;
+            retClass.ZPL여부 = zplYN;
 
             return retClass;
         }
