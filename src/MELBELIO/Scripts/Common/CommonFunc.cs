@@ -445,7 +445,7 @@ namespace MELBELIO.Scripts.Common
             int index = 0;
             int endIndex = -1;
 
-            decimal tempWeight = Convert.ToDecimal(Convert.ToDouble(string.IsNullOrEmpty(productContainer.중량) ? "0" : productContainer.중량));
+            decimal totalWeight = Convert.ToDecimal(Convert.ToDouble(string.IsNullOrEmpty(productContainer.중량) ? "0" : productContainer.중량));
             decimal maxWeight = this.DecimalParse(System.Manager.Ins.setting.SeparateWeight);
             // A separate weight that is missing, unparsable or not above zero becomes 1,000,000,
             // which in practice means no split.
@@ -455,8 +455,8 @@ namespace MELBELIO.Scripts.Common
             // Splits into full chunks plus a remainder. For example, 2500 with a maximum of 1000
             // gives [1000, 1000, 500], and 2000 gives [1000, 1000]. A weight of 0 gives an empty
             // array, which is replaced by a single 0 entry, so one item is still produced.
-            int integerValue = (int)Math.Truncate(tempWeight / maxWeight);
-            decimal remainderValue = tempWeight % maxWeight;
+            int integerValue = (int)Math.Truncate(totalWeight / maxWeight);
+            decimal remainderValue = totalWeight % maxWeight;
 
             if (remainderValue > 0)
             {
@@ -475,8 +475,8 @@ namespace MELBELIO.Scripts.Common
 
             splitArr = splitArr.Length < 1 ? new decimal[1] : splitArr;
 
-            int retval = 0;
-            foreach (decimal nww in splitArr)
+            int registeredCount = 0;
+            foreach (decimal chunkWeight in splitArr)
             {
 
                 // While paused, the loop pumps UI messages so the pause and stop buttons stay
@@ -512,7 +512,7 @@ namespace MELBELIO.Scripts.Common
                     {
                         // The container weight is overwritten with the chunk, so after this method
                         // 중량 holds the last chunk, not the original total.
-                        productContainer.중량 = Convert.ToString(nww);
+                        productContainer.중량 = Convert.ToString(chunkWeight);
 
                         // ORG_WEIGHT is set only when the weight was split.
                         if (splitArr.Length > 1)
@@ -556,7 +556,7 @@ namespace MELBELIO.Scripts.Common
                         // The new server index is stored before the label data is built, because
                         // "발행" mode reads 생산라벨인덱스.
                         productContainer.생산라벨인덱스 = dicProductResult["idx"];
-                        retval++;
+                        registeredCount++;
 
                         System.Windows.Forms.Application.DoEvents();
 
