@@ -70,9 +70,8 @@ namespace MELBELIO.Library.RESTAPI
             }
             catch (Exception e)
             {
-                string apiName = APIName;
                 string message = e.ToString();
-                Manager.ErrorLog(APIName, "API오류로그", message, apiName);
+                Manager.ErrorLog(APIName, "API오류로그", message, APIName);
                 return null;
             }
         }
@@ -102,9 +101,8 @@ namespace MELBELIO.Library.RESTAPI
             }
             catch (Exception e)
             {
-                string apiName = APIName;
                 string message = e.ToString();
-                Manager.ErrorLog(APIName, "API오류로그", message, apiName);
+                Manager.ErrorLog(APIName, "API오류로그", message, APIName);
                 return null;
             }
         }
@@ -135,9 +133,8 @@ namespace MELBELIO.Library.RESTAPI
             }
             catch (Exception e)
             {
-                string apiName = APIName;
                 string message = e.ToString();
-                Manager.ErrorLog(APIName, "API오류로그", message, apiName);
+                Manager.ErrorLog(APIName, "API오류로그", message, APIName);
                 return null;
             }
         }
@@ -167,9 +164,8 @@ namespace MELBELIO.Library.RESTAPI
             }
             catch (Exception e)
             {
-                string apiName = APIName;
                 string message = e.ToString();
-                Manager.ErrorLog(APIName, "API오류로그", message, apiName);
+                Manager.ErrorLog(APIName, "API오류로그", message, APIName);
                 return null;
             }
         }
@@ -199,9 +195,8 @@ namespace MELBELIO.Library.RESTAPI
             }
             catch (Exception e)
             {
-                string apiName = APIName;
                 string message = e.ToString();
-                Manager.ErrorLog(APIName, "API오류로그", message, apiName);
+                Manager.ErrorLog(APIName, "API오류로그", message, APIName);
                 return null;
             }
         }
@@ -230,9 +225,8 @@ namespace MELBELIO.Library.RESTAPI
             }
             catch (Exception e)
             {
-                string apiName = APIName;
                 string message = e.ToString();
-                Manager.ErrorLog(APIName, "API오류로그", message, apiName);
+                Manager.ErrorLog(APIName, "API오류로그", message, APIName);
                 return null;
             }
         }
