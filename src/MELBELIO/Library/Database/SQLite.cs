@@ -64,8 +64,7 @@ namespace MELBELIO.Library.Database
                 keys[index] = value.Item1;
                 values[index] = Escape(value.Item2);
             }
-            int ddd = Command($"INSERT INTO {tableName}({string.Join(",", keys)}) VALUES ('{string.Join("','", values)}')");
-            return ddd;
+            return Command($"INSERT INTO {tableName}({string.Join(",", keys)}) VALUES ('{string.Join("','", values)}')");
         }
 
         public int Insert(string tableName)
