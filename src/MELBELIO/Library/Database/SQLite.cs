@@ -94,7 +94,7 @@ namespace MELBELIO.Library.Database
             return Command($"UPDATE {tableName} SET {str.Trim(',')} WHERE {clause.GetWhere()}");
         }
 
-        public int Update(string tableName,string dEFAULD_ID, Clause clause, params (string, string)[] pairs)
+        public int Update(string tableName,string indexField, Clause clause, params (string, string)[] pairs)
         {
             string str = "";
             foreach (var (key, value) in pairs)
