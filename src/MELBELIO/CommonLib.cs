@@ -73,8 +73,8 @@ namespace MELBELIO
             window.Height = control.ActualHeight;
             window.Width = control.ActualWidth;
 
-            double readerLeft = 0;
-            double readerTop = 0;
+            double ownerLeft = 0;
+            double ownerTop = 0;
 
             // When maximized, Left and Top keep the restored position, so the window offset is
             // added only in the Normal state; otherwise the transform offset is used alone.
@@ -82,12 +82,12 @@ namespace MELBELIO
 
             if (windowState == WindowState.Normal)
             {
-                readerLeft = MainWindow.Instance.Left;
-                readerTop = MainWindow.Instance.Top;
+                ownerLeft = MainWindow.Instance.Left;
+                ownerTop = MainWindow.Instance.Top;
             }
 
-            window.Left = readerLeft + left;
-            window.Top = readerTop + top;
+            window.Left = ownerLeft + left;
+            window.Top = ownerTop + top;
 
             window.Owner = MainWindow.Instance;
         }
