@@ -105,14 +105,14 @@ namespace MELBELIO
         /// </summary>
         public static DataTable FilterTable(this DataTable table, string query)
         {
-            DataView _view = new DataView(table);
+            DataView view = new DataView(table);
 
             if (table.Rows.Count > 0)
             {
-                _view.RowFilter = query;
+                view.RowFilter = query;
             }
 
-            table = _view.ToTable();
+            table = view.ToTable();
 
             return table;
         }
