@@ -148,8 +148,8 @@ namespace MPS_PRO.Library.Constant
                         case ZENMETROToggleButton dnbtoggle:
                             dnbtoggle.OnChangeState += (sender, e) => ClickLog(control.Name, PageName);
                             break;
-                        case TabItem tabcontrol:
-                            tabcontrol.MouseDown += (sender, e) => ClickLog(control.Name, PageName);
+                        case TabItem tabItem:
+                            tabItem.MouseDown += (sender, e) => ClickLog(control.Name, PageName);
                             break;
                         case ZENMETRODatePicker dnbdatepicker:
                             dnbdatepicker.SelectedDateChanged += (sender, e) => ClickLog(control.Name, PageName);
