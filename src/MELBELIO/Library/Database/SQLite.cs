@@ -64,8 +64,7 @@ namespace MELBELIO.Library.Database
                 keys[index] = value.Item1;
                 values[index] = Escape(value.Item2);
             }
-            int ddd = Command($"INSERT INTO {tableName}({string.Join(",", keys)}) VALUES ('{string.Join("','", values)}')");
-            return ddd;
+            return Command($"INSERT INTO {tableName}({string.Join(",", keys)}) VALUES ('{string.Join("','", values)}')");
         }
 
         public int Insert(string tableName)
@@ -95,7 +94,7 @@ namespace MELBELIO.Library.Database
             return Command($"UPDATE {tableName} SET {str.Trim(',')} WHERE {clause.GetWhere()}");
         }
 
-        public int Update(string tableName,string dEFAULD_ID, Clause clause, params (string, string)[] pairs)
+        public int Update(string tableName,string indexField, Clause clause, params (string, string)[] pairs)
         {
             string str = "";
             foreach (var (key, value) in pairs)

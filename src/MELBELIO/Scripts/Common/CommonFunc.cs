@@ -27,14 +27,13 @@ namespace MELBELIO.Scripts.Common
         public string GetWeight(string Weight, string FromUnit = "g", string ToUnit = "g")
         {
 
-            var tempWeight = Weight;
             double retWeight = 0;
             try
             {
 
                 // Weight is parsed with the current culture, so a separator that does not match
                 // the culture fails and falls through to "0".
-                double weight = double.Parse(tempWeight);
+                double weight = double.Parse(Weight);
 
                 // A kg input is scaled to grams through decimal so that values like 1.1 kg come
                 // out as exactly 1100 rather than a binary near-miss; a g input is cut to two
@@ -45,7 +44,7 @@ namespace MELBELIO.Scripts.Common
                     weight = Math.Floor((weight * 100)) / 100;
 
 
-                double retureValue = 0;
+                double step = 0;
 
                 // The divisor is a step size in grams. 1000 keeps whole kilograms, 100 keeps one
                 // kg decimal, 10 keeps two and 1 keeps three. An unknown setting behaves like two
@@ -70,7 +69,7 @@ namespace MELBELIO.Scripts.Common
                         break;
                 }
 
-                retureValue = double.Parse(divideValue);
+                step = double.Parse(divideValue);
 
 
                 // Example with step 100: 1234.56 g gives 12.3456 steps, so ceiling gives 1300,
@@ -79,16 +78,16 @@ namespace MELBELIO.Scripts.Common
                 switch (weightPrecisionMode)
                 {
                     case "올림":
-                        retWeight = (Math.Ceiling(weight / retureValue)) * retureValue;
+                        retWeight = (Math.Ceiling(weight / step)) * step;
                         break;
                     case "버림":
-                        retWeight = Math.Truncate(weight / retureValue) * retureValue;
+                        retWeight = Math.Truncate(weight / step) * step;
                         break;
                     case "반올림":
-                        retWeight = (Math.Round(weight / retureValue)) * retureValue;
+                        retWeight = (Math.Round(weight / step)) * step;
                         break;
                     default:
-                        retWeight = (Math.Round(weight / retureValue)) * retureValue;
+                        retWeight = (Math.Round(weight / step)) * step;
                         break;
                 }
 
@@ -188,12 +187,12 @@ namespace MELBELIO.Scripts.Common
             // the non-ZPL setup path for configs built by this method.
             string leftMagin = "0";
             string topMagin = "0";
-            string zplYet = "N";
+            string zplYN = "N";
 
 
             retClass.상단여백 = topMagin;
             retClass.좌측여백 = leftMagin;
-            retClass.ZPL여부 = zplYet;
+            retClass.ZPL여부 = zplYN;
 
             return retClass;
         }
@@ -354,8 +353,7 @@ namespace MELBELIO.Scripts.Common
         {
             Dictionary<string, string> tempDic;
 
-            string Idx = prbIdx;
-            tempDic = GetLabelPrintDataAPI.Request(mode, Idx);
+            tempDic = GetLabelPrintDataAPI.Request(mode, prbIdx);
 
             foreach (KeyValuePair<string, string> kvp in tempDic)
             {
@@ -447,7 +445,7 @@ namespace MELBELIO.Scripts.Common
             int index = 0;
             int endIndex = -1;
 
-            decimal tempWeight = Convert.ToDecimal(Convert.ToDouble(string.IsNullOrEmpty(productContainer.중량) ? "0" : productContainer.중량));
+            decimal totalWeight = Convert.ToDecimal(Convert.ToDouble(string.IsNullOrEmpty(productContainer.중량) ? "0" : productContainer.중량));
             decimal maxWeight = this.DecimalParse(System.Manager.Ins.setting.SeparateWeight);
             // A separate weight that is missing, unparsable or not above zero becomes 1,000,000,
             // which in practice means no split.
@@ -457,8 +455,8 @@ namespace MELBELIO.Scripts.Common
             // Splits into full chunks plus a remainder. For example, 2500 with a maximum of 1000
             // gives [1000, 1000, 500], and 2000 gives [1000, 1000]. A weight of 0 gives an empty
             // array, which is replaced by a single 0 entry, so one item is still produced.
-            int integerValue = (int)Math.Truncate(tempWeight / maxWeight);
-            decimal remainderValue = tempWeight % maxWeight;
+            int integerValue = (int)Math.Truncate(totalWeight / maxWeight);
+            decimal remainderValue = totalWeight % maxWeight;
 
             if (remainderValue > 0)
             {
@@ -477,8 +475,8 @@ namespace MELBELIO.Scripts.Common
 
             splitArr = splitArr.Length < 1 ? new decimal[1] : splitArr;
 
-            int retval = 0;
-            foreach (decimal nww in splitArr)
+            int registeredCount = 0;
+            foreach (decimal chunkWeight in splitArr)
             {
 
                 // While paused, the loop pumps UI messages so the pause and stop buttons stay
@@ -514,7 +512,7 @@ namespace MELBELIO.Scripts.Common
                     {
                         // The container weight is overwritten with the chunk, so after this method
                         // 중량 holds the last chunk, not the original total.
-                        productContainer.중량 = Convert.ToString(nww);
+                        productContainer.중량 = Convert.ToString(chunkWeight);
 
                         // ORG_WEIGHT is set only when the weight was split.
                         if (splitArr.Length > 1)
@@ -558,7 +556,7 @@ namespace MELBELIO.Scripts.Common
                         // The new server index is stored before the label data is built, because
                         // "발행" mode reads 생산라벨인덱스.
                         productContainer.생산라벨인덱스 = dicProductResult["idx"];
-                        retval++;
+                        registeredCount++;
 
                         System.Windows.Forms.Application.DoEvents();
 
@@ -780,20 +778,20 @@ namespace MELBELIO.Scripts.Common
         /// </summary>
         public string GetMacAddr()
         {
-            string retIP = "";
+            string retMac = "";
             try
             {
 
-                retIP = NetworkInterface.GetAllNetworkInterfaces().Where(nic => nic.OperationalStatus == OperationalStatus.Up).Select(nic => nic.GetPhysicalAddress().ToString()).FirstOrDefault();
+                retMac = NetworkInterface.GetAllNetworkInterfaces().Where(nic => nic.OperationalStatus == OperationalStatus.Up).Select(nic => nic.GetPhysicalAddress().ToString()).FirstOrDefault();
             }
             catch
             {
                 NetworkInterface[] nicArr = NetworkInterface.GetAllNetworkInterfaces();
-                retIP = nicArr[0].GetPhysicalAddress().ToString();
+                retMac = nicArr[0].GetPhysicalAddress().ToString();
 
             }
 
-            return retIP;
+            return retMac;
         }
 
         /// <summary>
@@ -802,8 +800,8 @@ namespace MELBELIO.Scripts.Common
         /// </summary>
         public string GetIP()
         {
-            string macaddr = Dns.GetHostName();
-            IPHostEntry host = Dns.GetHostEntry(macaddr);
+            string hostName = Dns.GetHostName();
+            IPHostEntry host = Dns.GetHostEntry(hostName);
             IPAddress[] ipArr = host.AddressList;
             return ipArr[ipArr.Length - 1].ToString();
 
