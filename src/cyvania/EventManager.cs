@@ -15,7 +15,7 @@ namespace cyvania
         /// Keys use GetHashCode, so registering the same object twice, or two objects with equal
         /// hashes, throws on Add.
         /// </summary>
-        public static void ResistCallEvent(this System.Object self, System.Object callerClass)
+        public static void RegisterCallEvent(this System.Object self, System.Object callerClass)
         {
             string key = self.GetHashCode().ToString();
             events.Add(key, callerClass);

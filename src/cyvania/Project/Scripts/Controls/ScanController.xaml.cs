@@ -24,7 +24,7 @@ namespace cyvania.Project.Scripts.Controls
             Parity parity = Parity.None, int dataBits = 8, StopBits stopBits = StopBits.One)
         {
             InitializeComponent();
-            EventManager.ResistCallEvent(this, callerClass);
+            EventManager.RegisterCallEvent(this, callerClass);
 
             this.deviceName = deviceName;
             this.mac = mac;
