@@ -155,7 +155,7 @@ namespace cyvania
             if (result == true)
             {
                 // The page changes to LoginPage whatever the logout request returns.
-                var apiTest = MELBELIO.RESTAPI.LogoutUserAPI.RequestLogout(User.USER_ID, User.USER_TOKEN_ID);
+                MELBELIO.RESTAPI.LogoutUserAPI.RequestLogout(User.USER_ID, User.USER_TOKEN_ID);
 
                 MainWindow.MovePage(new LoginPage());
             }
