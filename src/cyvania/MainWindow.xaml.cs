@@ -101,8 +101,8 @@ namespace cyvania
 
                     if (response != null)
                     {
-                        // The deferred dispatcher work runs after line 452, so a good token
-                        // response replaces the LoginPage with the dashboard.
+                        // The deferred dispatcher work runs after the LoginPage below is set, so a
+                        // good token response replaces the LoginPage with the dashboard.
                         ThreadPool.QueueUserWorkItem(state =>
                         {
                             Dispatcher.InvokeAsync(() =>
