@@ -227,8 +227,8 @@ namespace cyvania.Controls
             // its right edge square against the arrow column.
             xamlStr = ReplaceProperty(xamlStr, "__COMBOBOX_RADIUS2__", FormattableString.Invariant($"{ComboBoxRadius}, 0, 0, {ComboBoxRadius}"));
 
-            ControlTemplate style = (ControlTemplate)XamlReader.Parse(xamlStr);
-            this.MainComboBox.Template = style;
+            ControlTemplate template = (ControlTemplate)XamlReader.Parse(xamlStr);
+            this.MainComboBox.Template = template;
             // Set after the template is assigned; the left padding of 7 indents the selected text.
             this.MainComboBox.Padding = new Thickness(7, 0, 0, 0);
         }
@@ -257,17 +257,17 @@ namespace cyvania.Controls
             cbtStyle.Setters.Add(new Setter(Control.ForegroundProperty, this.ComboBoxItemForeground));
 
             ControlTemplate tem = new ControlTemplate(typeof(ComboBoxItem));
-            FrameworkElementFactory pan = new FrameworkElementFactory(typeof(Border)) { Name = "Border" };
-            pan.SetValue(Border.PaddingProperty, new Thickness(2));
-            pan.SetValue(Border.SnapsToDevicePixelsProperty, true);
+            FrameworkElementFactory border = new FrameworkElementFactory(typeof(Border)) { Name = "Border" };
+            border.SetValue(Border.PaddingProperty, new Thickness(2));
+            border.SetValue(Border.SnapsToDevicePixelsProperty, true);
 
             FrameworkElementFactory tbk = new FrameworkElementFactory(typeof(TextBlock));
             // Shows the item's Content, which is the name passed in, through a template binding.
             tbk.SetBinding(TextBlock.TextProperty, new Binding("Content") { RelativeSource = new RelativeSource(RelativeSourceMode.TemplatedParent) });
             tbk.SetValue(VerticalAlignmentProperty, VerticalAlignment.Center);
-            pan.AppendChild(tbk);
+            border.AppendChild(tbk);
 
-            tem.VisualTree = pan;
+            tem.VisualTree = border;
             ComboBoxItem cbt = new ComboBoxItem();
             // Hovering darkens the item with black at alpha 100 of 255, roughly 40% opacity.
             cbt.MouseEnter += delegate(object sender, MouseEventArgs e)
