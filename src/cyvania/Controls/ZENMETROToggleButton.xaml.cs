@@ -517,16 +517,16 @@ namespace cyvania.Controls
                 control.FirstToggle.ApplyTemplate();
                 control.SecondToggle.ApplyTemplate();
                 control.ThirdToggle.ApplyTemplate();
-                var childToggle1 = control.FirstToggle.Template.FindName("border", control.FirstToggle) as Border;
-                var childToggle2 = control.SecondToggle.Template.FindName("border", control.SecondToggle) as Border;
-                var childToggle3 = control.ThirdToggle.Template.FindName("border", control.ThirdToggle) as Border;
+                var firstBorder = control.FirstToggle.Template.FindName("border", control.FirstToggle) as Border;
+                var secondBorder = control.SecondToggle.Template.FindName("border", control.SecondToggle) as Border;
+                var thirdBorder = control.ThirdToggle.Template.FindName("border", control.ThirdToggle) as Border;
 
-                if(childToggle1 != null)
-                    childToggle1.CornerRadius = (CornerRadius)e.NewValue;
-                if (childToggle2 != null)
-                    childToggle2.CornerRadius = (CornerRadius)e.NewValue;
-                if (childToggle3 != null)
-                    childToggle3.CornerRadius = (CornerRadius)e.NewValue;
+                if(firstBorder != null)
+                    firstBorder.CornerRadius = (CornerRadius)e.NewValue;
+                if (secondBorder != null)
+                    secondBorder.CornerRadius = (CornerRadius)e.NewValue;
+                if (thirdBorder != null)
+                    thirdBorder.CornerRadius = (CornerRadius)e.NewValue;
             }
         }
 
