@@ -159,8 +159,8 @@ namespace cyvania.Controls
             // second one stores page 1.
             if (tempItems.Count > 0)
             {
-                int max = tempItems.Count;
-                for (int i = 0; i < CategoryMaxItemCount - max; i++)
+                int count = tempItems.Count;
+                for (int i = 0; i < CategoryMaxItemCount - count; i++)
                 {
                     AddCategoryItem("", (object sender, RoutedEventArgs args) =>
                     {
@@ -207,23 +207,23 @@ namespace cyvania.Controls
                 button.Foreground = defaultForeground;
             }
 
-            int i2 = 0;
+            int index = 0;
             // Assumes each stored page has no more items than there are buttons. AddCategoryItem
             // closes a page at CategoryMaxItemCount items, and the setter creates that many
             // buttons.
             foreach ((string Title, RoutedEventHandler Action, string ID) item in items[page])
             {
-                buttons[i2].Tag = item.ID;
+                buttons[index].Tag = item.ID;
 
-                buttons[i2].Content = new TextBlock()
+                buttons[index].Content = new TextBlock()
                 {
                     Text = item.Title,
                     TextWrapping = TextWrapping.Wrap,
                     FontSize = toggleFontSize
                 };
 
-                buttons[i2].Click += item.Action;
-                buttons[i2++].Click += OnClickButtonEvent;
+                buttons[index].Click += item.Action;
+                buttons[index++].Click += OnClickButtonEvent;
             }
 
             if (selectedItem < 0)
@@ -274,7 +274,7 @@ namespace cyvania.Controls
                             RenderCategory(page);
                         }
 
-                        Button item_ = null;
+                        Button foundButton = null;
 
                         foreach (Button button in buttons)
                         {
@@ -282,8 +282,8 @@ namespace cyvania.Controls
                             // render.
                             if (button.Tag.ToString() == id)
                             {
-                                item_ = button;
-                                item_.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
+                                foundButton = button;
+                                foundButton.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
                                 return true;
                             }
                         }
