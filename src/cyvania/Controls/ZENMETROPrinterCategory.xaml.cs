@@ -173,7 +173,7 @@ namespace cyvania.Controls
                 // OnClickButtonEvent.
                 for (int i = tempItems.Count, j = 0; j < CategoryMaxItemCount - i; j++)
                 {
-                    AddCategoryItem("", (object e, RoutedEventArgs args) => { }, "");
+                    AddCategoryItem("", (object sender, RoutedEventArgs args) => { }, "");
                 }
             }
 
@@ -260,11 +260,11 @@ namespace cyvania.Controls
         {
             int pageIndex = 0;
 
-            foreach (var it in this.items)
+            foreach (var entry in this.items)
             {
-                foreach (var s in it.Value)
+                foreach (var item in entry.Value)
                 {
-                    if (s.Item3 == id)
+                    if (item.Item3 == id)
                     {
                         // 현재 페이지가 아니면 렌더링 적용
                         if (this.currentPage != pageIndex)
@@ -273,14 +273,14 @@ namespace cyvania.Controls
                         }
 
                         // 버튼 처리
-                        Button newButton = null;
+                        Button foundButton = null;
                         foreach (var button in buttons)
                         {
                             // An empty id also matches the blank padding buttons, whose Tag is "".
                             if (button.Tag.ToString() == id)
                             {
-                                newButton = button;
-                                newButton.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
+                                foundButton = button;
+                                foundButton.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
                                 return true;
                             }
                         }
@@ -339,11 +339,11 @@ namespace cyvania.Controls
         {
             // This removes every Click handler, including OnClickButtonEvent, and RenderCategory
             // adds them back.
-            var routedEvent = GetRoutedEventHandlers(button, System.Windows.Controls.Primitives.ButtonBase.ClickEvent);
+            var handlers = GetRoutedEventHandlers(button, System.Windows.Controls.Primitives.ButtonBase.ClickEvent);
 
-            if (routedEvent == null) return;
+            if (handlers == null) return;
 
-            foreach (var handler in routedEvent)
+            foreach (var handler in handlers)
 
                 button.Click -= (RoutedEventHandler)handler.Handler;
         }
