@@ -331,8 +331,7 @@ namespace cyvania.Controls
             var propertyInfo = typeof(System.Windows.UIElement).GetProperty("EventHandlersStore", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             object eventHandlersStore = propertyInfo.GetValue(element, null);
             var methodInfo = eventHandlersStore?.GetType().GetMethod("GetRoutedEventHandlers", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            var result = (RoutedEventHandlerInfo[])methodInfo?.Invoke(eventHandlersStore, new object[] { routedEvent });
-            return result;
+            return (RoutedEventHandlerInfo[])methodInfo?.Invoke(eventHandlersStore, new object[] { routedEvent });
         }
 
         private void RemoveClickEvent(Button button)
