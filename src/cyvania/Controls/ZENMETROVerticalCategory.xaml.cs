@@ -183,7 +183,7 @@ namespace cyvania.Controls
                 int size = tempItems.Count;
                 for (int i = 0; i < (CategoryMaxItemCount - size); i++)
                 {
-                    AddCategoryItem("", (e, args) => { });
+                    AddCategoryItem("", (sender, args) => { });
                 }
             }
             
@@ -216,11 +216,11 @@ namespace cyvania.Controls
             currentPage = page;
             // Handlers from the previous render are detached first. Otherwise each render would
             // stack another copy onto every button.
-            foreach (var i in buttons)
+            foreach (var button in buttons)
             {
-                RemoveClickEvent(i);
-                i.Background = defaultBackground;
-                i.Foreground = defaultForeground;                
+                RemoveClickEvent(button);
+                button.Background = defaultBackground;
+                button.Foreground = defaultForeground;                
             }
 
             int j = 0;
@@ -251,10 +251,10 @@ namespace cyvania.Controls
                 return;
             }
 
-            foreach (var i in buttons)
+            foreach (var button in buttons)
             {
-                i.Background = defaultBackground;
-                i.Foreground = defaultForeground;
+                button.Background = defaultBackground;
+                button.Foreground = defaultForeground;
             }
 
             selectedPage = currentPage;
@@ -303,15 +303,15 @@ namespace cyvania.Controls
 
         private void RemoveClickEvent(Button b)
         {
-            var res = GetRoutedEventHandlers(b, ButtonBase.ClickEvent); 
+            var handlers = GetRoutedEventHandlers(b, ButtonBase.ClickEvent); 
             
-            if (res is null)
+            if (handlers is null)
                 return;
 
             // This removes every Click handler on the button, not only the ones RenderCategory
             // added.
-            foreach (var i in res)
-                b.Click -= i.Handler as RoutedEventHandler;
+            foreach (var handler in handlers)
+                b.Click -= handler.Handler as RoutedEventHandler;
         }
 
 
