@@ -156,7 +156,7 @@ namespace cyvania.ControlsMeat
 
         public void RenderPage()
         {
-            int num = 1;
+            int cellNumber = 1;
             // Definitions are rebuilt on every render so size changes made since the last render
             // take effect.
             AddDefinitions();
@@ -167,7 +167,7 @@ namespace cyvania.ControlsMeat
                 {
                     // Running cell number across pages: with 3 rows, 4 columns and page 1, the
                     // first cell is 1 + 12 = 13.
-                    int idx = num + MaxColumnCount * MaxRowCount * this.currentPage;
+                    int idx = cellNumber + MaxColumnCount * MaxRowCount * this.currentPage;
                     string title = "";
                     string goodsIdx = "";
                     int item_id = 0;
@@ -181,9 +181,9 @@ namespace cyvania.ControlsMeat
                     }
                     PadGoodsItem pageGoodsItem = new PadGoodsItem(item_id, idx, title, goodsIdx);
                     
-                    pageGoodsItem.OnSelectItem += (s1, s2, s3) =>
+                    pageGoodsItem.OnSelectItem += (goodsId, goodsIndex, goodsName) =>
                     {
-                        OnSelectItem(s1, s2, s3);
+                        OnSelectItem(goodsId, goodsIndex, goodsName);
                     };
                     
                     // Only the freshly built button is coloured; the others keep the XAML default.
@@ -197,28 +197,28 @@ namespace cyvania.ControlsMeat
                     Grid.SetColumn(pageGoodsItem, j);
                     MainGrid.Children.Add(pageGoodsItem);
 
-                    num++;
+                    cellNumber++;
                 }
             }
         }
 
         private void Grid_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            if (sender is PadGoodsItem grid)
+            if (sender is PadGoodsItem clicked)
             {
-                if (grid.Id == 0) { return; }
-                if (!(grid.Parent is Grid parentGrid)) { return; }
+                if (clicked.Id == 0) { return; }
+                if (!(clicked.Parent is Grid parentGrid)) { return; }
                 foreach (var child in parentGrid.Children)
                 {
-                    if (child is PadGoodsItem g)
+                    if (child is PadGoodsItem item)
                     {
-                        if (!(g.FindName("BackBorder") is Border border)) { continue; }
-                        if (g == grid)
+                        if (!(item.FindName("BackBorder") is Border border)) { continue; }
+                        if (item == clicked)
                         {
                             border.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#ff4073"));
                             // Remembered so the highlight survives re-rendering when the page
                             // changes.
-                            SelectedIdx = g.Id;
+                            SelectedIdx = item.Id;
                         }
                         else
                         {
