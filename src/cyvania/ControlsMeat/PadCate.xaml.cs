@@ -161,17 +161,17 @@ namespace cyvania.ControlsMeat
 
         private void Grid_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            if (sender is PadCateItem grid)
+            if (sender is PadCateItem clicked)
             {
                 // Blank buttons never change the highlight.
-                if (grid.Id == 0) { return; }
-                if (!(grid.Parent is Grid parentGrid)) { return; }
+                if (clicked.Id == 0) { return; }
+                if (!(clicked.Parent is Grid parentGrid)) { return; }
                 foreach (var child in parentGrid.Children)
                 {
-                    if (child is PadCateItem g)
+                    if (child is PadCateItem item)
                     {
-                        if (!(g.FindName("BackBorder") is Border border)) { continue; }
-                        if (g == grid)
+                        if (!(item.FindName("BackBorder") is Border border)) { continue; }
+                        if (item == clicked)
                         {
                             border.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#ff4073"));
                         }
@@ -209,13 +209,13 @@ namespace cyvania.ControlsMeat
         {
             foreach (UIElement item in MainGrid.Children)
             {
-                if (item is PadCateItem gr)
+                if (item is PadCateItem cateItem)
                 {
-                    var border = gr.FindName("BackBorder") as Border;
-                    var label = gr.FindName("NameLabel") as Label;
-                    if (gr.Id == 0) { continue; }
+                    var border = cateItem.FindName("BackBorder") as Border;
+                    var label = cateItem.FindName("NameLabel") as Label;
+                    if (cateItem.Id == 0) { continue; }
                     border.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#ff4073"));
-                    OnSelectItem(gr.Id, gr.Title, gr.PageCnt, gr.RowCnt, gr.ColCnt);
+                    OnSelectItem(cateItem.Id, cateItem.Title, cateItem.PageCnt, cateItem.RowCnt, cateItem.ColCnt);
                     return;
                 }
             }
