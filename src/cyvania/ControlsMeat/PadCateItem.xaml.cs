@@ -27,7 +27,7 @@ namespace cyvania.ControlsMeat
             PageCnt = pageCnt;
             RowCnt = rowCnt;
             ColCnt = colCnt;
-            NameLabel.Content = (object)name;
+            NameLabel.Content = name;
         }
 
         private void Border_PreviewMouseDown(object sender, MouseButtonEventArgs e)

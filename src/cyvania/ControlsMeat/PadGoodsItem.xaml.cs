@@ -23,7 +23,7 @@ namespace cyvania.ControlsMeat
         {
             InitializeComponent();
             Id = id;
-            NameLabel.Content = (object)name;
+            NameLabel.Content = name;
             this.GoodsIdx = goodsIdx;
         }
 
