@@ -133,9 +133,9 @@ namespace cyvania.ControlsSetting
         {
             int listLength = productArray.Count;
             // Last page index. With 40 items and size 20: ceil(40/20)-1 = 1.
-            int pageSize = (int)System.Math.Ceiling((double)listLength / (double)this.pageSize) - 1;
+            int lastPage = (int)System.Math.Ceiling((double)listLength / (double)this.pageSize) - 1;
 
-            if (currentPage >= (pageSize))
+            if (currentPage >= (lastPage))
             {
                 return;
             }
@@ -165,41 +165,41 @@ namespace cyvania.ControlsSetting
 
         private void Grid_MouseEnter(object sender, MouseEventArgs e)
         {
-            Grid me = (Grid)sender;
-            foreach (UIElement item in me.Children)
+            Grid row = (Grid)sender;
+            foreach (UIElement item in row.Children)
             {
-                if (item is DraggableGridItem item1)
+                if (item is DraggableGridItem cell)
                 {
-                    item1.MainGrid.Background = (Brush)new BrushConverter().ConvertFromString("#FFFDE3E9");
-                    item1.DataLabel.Foreground = (Brush)new BrushConverter().ConvertFromString("#FFF45D7C");
+                    cell.MainGrid.Background = (Brush)new BrushConverter().ConvertFromString("#FFFDE3E9");
+                    cell.DataLabel.Foreground = (Brush)new BrushConverter().ConvertFromString("#FFF45D7C");
                 }
             }
         }
         private void Grid_MouseLeave(object sender, MouseEventArgs e)
         {
-            Grid me = (Grid)sender;
-            foreach (UIElement item in me.Children)
+            Grid row = (Grid)sender;
+            foreach (UIElement item in row.Children)
             {
-                if (item is DraggableGridItem item1)
+                if (item is DraggableGridItem cell)
                 {
-                    item1.MainGrid.Background = (Brush)new BrushConverter().ConvertFromString("#FFE2E2E2");
-                    item1.DataLabel.Foreground = (Brush)new BrushConverter().ConvertFromString("#FF000000");
+                    cell.MainGrid.Background = (Brush)new BrushConverter().ConvertFromString("#FFE2E2E2");
+                    cell.DataLabel.Foreground = (Brush)new BrushConverter().ConvertFromString("#FF000000");
                 }
             }
         }
         private void Grid_Drag(object sender, MouseButtonEventArgs e)
         {
-            Grid me = (sender as Grid);
-            if (me != null)
+            Grid row = (sender as Grid);
+            if (row != null)
             {
                 // The dragged payload is the row Grid itself, so drop targets read its cells and
                 // the hidden index cell.
-                DataObject dataObj = new DataObject(typeof(Grid), me);
+                DataObject dataObj = new DataObject(typeof(Grid), row);
                 try
                 {
                     // Exceptions during the drag are swallowed so a failed drag does not break the
                     // list.
-                    DragDrop.DoDragDrop(me, dataObj, DragDropEffects.Move);
+                    DragDrop.DoDragDrop(row, dataObj, DragDropEffects.Move);
                 }
                 catch
                 {
