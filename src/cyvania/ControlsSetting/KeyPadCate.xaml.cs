@@ -38,7 +38,7 @@ namespace cyvania.ControlsSetting
         private void MakeGridDefinitions()
         {
             MainGrid.ColumnDefinitions.Clear();
-            for (int row = 0; row < pageSize; row++)
+            for (int column = 0; column < pageSize; column++)
             {
                 ColumnDefinition columnDefinition = new()
                 {
@@ -105,11 +105,11 @@ namespace cyvania.ControlsSetting
                 }
 
                 KeyPadCateItem item = new KeyPadCateItem(currentId, currentOrder, currentTitle,currentPageCnt,currentRow,currentColumn);
-                item.OnSelectItem += (a,b,c,d,e) =>
+                item.OnSelectItem += (id, name, page, row, col) =>
                 {
                     // Throws when no one has subscribed, since the event is invoked without a null
                     // check.
-                    this.OnSelectItem.Invoke(a,b,c,d,e);
+                    this.OnSelectItem.Invoke(id, name, page, row, col);
                 };
                 item.MouseDown += Grid_MouseDown;
 
@@ -121,15 +121,15 @@ namespace cyvania.ControlsSetting
 
         private void Grid_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            KeyPadCateItem me = sender as KeyPadCateItem;
-            if (me != null)
+            KeyPadCateItem clicked = sender as KeyPadCateItem;
+            if (clicked != null)
             {
                 // Empty slots (id 0) neither select nor change highlight.
-                if (me.Id == 0)
+                if (clicked.Id == 0)
                 {
                     return;
                 }
-                Grid parent = me.Parent as Grid;
+                Grid parent = clicked.Parent as Grid;
 
                 if (parent == null)
                 {
@@ -146,7 +146,7 @@ namespace cyvania.ControlsSetting
                         {
                             continue;
                         }
-                        if (kpc == me)
+                        if (kpc == clicked)
                         {
                             findBorder.BorderThickness = new Thickness(2);
                         }
@@ -173,9 +173,9 @@ namespace cyvania.ControlsSetting
             // Highest order +1 is the slot count; with max order 7 and size 3, ceil(8/3)-1 = 2 is
             // the last page.
             int listLength = this.maximumCount + 1;
-            int pageSize = (int)System.Math.Ceiling((double)listLength / (double)this.pageSize) - 1;
+            int lastPage = (int)System.Math.Ceiling((double)listLength / (double)this.pageSize) - 1;
 
-            if (currentPage >= pageSize)
+            if (currentPage >= lastPage)
             {
                 return;
             }
