@@ -35,7 +35,7 @@ namespace cyvania.ControlsSetting
         {
             if (e.Data.GetDataPresent(typeof(Grid)))
             {
-                string strIndex = "";
+                string strCategory = "";
                 string strGoodsID = "";
 
                 if (e.Data.GetData(typeof(Grid)) is Grid draggedGrid)
@@ -57,7 +57,7 @@ namespace cyvania.ControlsSetting
                                     // Tag matching is by exact Korean text; a child with any other
                                     // tag, or no DataLabel, contributes nothing and leaves the
                                     // value empty.
-                                    case "품목분류": strIndex = strContent; break;
+                                    case "품목분류": strCategory = strContent; break;
                                     case "인덱스": strGoodsID = strContent; break;
                                 }
                             }
