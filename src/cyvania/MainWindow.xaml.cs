@@ -101,8 +101,8 @@ namespace cyvania
 
                     if (response != null)
                     {
-                        // The deferred dispatcher work runs after line 452, so a good token
-                        // response replaces the LoginPage with the dashboard.
+                        // The deferred dispatcher work runs after the LoginPage below is set, so a
+                        // good token response replaces the LoginPage with the dashboard.
                         ThreadPool.QueueUserWorkItem(state =>
                         {
                             Dispatcher.InvokeAsync(() =>
@@ -155,7 +155,7 @@ namespace cyvania
             if (result == true)
             {
                 // The page changes to LoginPage whatever the logout request returns.
-                var apiTest = MELBELIO.RESTAPI.LogoutUserAPI.RequestLogout(User.USER_ID, User.USER_TOKEN_ID);
+                MELBELIO.RESTAPI.LogoutUserAPI.RequestLogout(User.USER_ID, User.USER_TOKEN_ID);
 
                 MainWindow.MovePage(new LoginPage());
             }
