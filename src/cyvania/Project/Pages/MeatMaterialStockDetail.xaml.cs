@@ -44,7 +44,7 @@ namespace cyvania.Project.Pages
             InputToDateInput.SelectedDateChanged += new SelectionChangedEventHandler(InputToDateInput_SelectedDateChanged);
             // The search-type toggle reloads the grid; the date-type toggle is not subscribed here
             // and gets its handler from the markup, if at all.
-            SearchType.OnChangeState += new EventHandler(SearchaDateType_OnChangeState);
+            SearchType.OnChangeState += new EventHandler(SearchType_OnChangeState);
             StorageStateCombo.SelectionChanged += new SelectionChangedEventHandler(Combo_SelectionChanged);
             KindCombo.SelectionChanged += new SelectionChangedEventHandler(Combo_SelectionChanged);
         }
@@ -286,7 +286,7 @@ namespace cyvania.Project.Pages
         /// <summary>
         /// 검색타입 변경 -> 데이터 그리드 변경
         /// </summary>
-		void SearchaDateType_OnChangeState(Object sender, EventArgs e) => UpdataGrid();
+		void SearchType_OnChangeState(Object sender, EventArgs e) => UpdataGrid();
 
         /// <summary>
         /// 축종및 보관방법 콤보 변경 -> 데이터 그리드 변경
