@@ -252,7 +252,7 @@ namespace cyvania.Project.Pages
         /// <summary>
         /// 검색어 텍스트박스 변경 이벤트 -> 그리드 변경
         /// </summary>
-        void TotalSearchTextBox_TextChanged(Object sender, System.Windows.Input.KeyEventArgs e)
+        void TotalSearchTextBox_KeyDown(Object sender, System.Windows.Input.KeyEventArgs e)
         {
             // Bound to a key event, so searching happens only on Enter and not on every keystroke.
             if (e.Key != System.Windows.Input.Key.Return) return;
