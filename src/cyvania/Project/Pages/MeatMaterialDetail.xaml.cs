@@ -65,7 +65,7 @@ namespace cyvania.Project.Pages
             InputDetailGrid.ClearColumn();
             // A zero star width hides the index column while keeping the value on each row.
             InputDetailGrid.AddColumn("인덱스", "imiIdx", new DataGridLength(0, DataGridLengthUnitType.Star), false, System.Windows.HorizontalAlignment.Center);
-            // The primary_ names come from the flattening in dc, where nested object fields get
+            // The primary_ names come from the flattening in ConvertToDictionary, where nested object fields get
             // that prefix.
             InputDetailGrid.AddColumn("품목명/부위", "primary_sgsGoodsNM", new DataGridLength(6, DataGridLengthUnitType.Star), true, System.Windows.HorizontalAlignment.Center);
             InputDetailGrid.AddColumn("이력번호", "primary_sgsCattleNO", new DataGridLength(15, DataGridLengthUnitType.Star), true, System.Windows.HorizontalAlignment.Center);
@@ -177,7 +177,7 @@ namespace cyvania.Project.Pages
         /// <param name="source"></param>
         /// <param name="target"></param>
         /// <param name="prefix"></param>
-        static internal void dc(object source, Dictionary<string, string> target, string prefix = "")
+        static internal void ConvertToDictionary(object source, Dictionary<string, string> target, string prefix = "")
         {
             // A null value still records its key, with an empty string. A null nested object
             // records only its own key, not the primary_ fields its siblings have.
@@ -193,7 +193,7 @@ namespace cyvania.Project.Pages
                 {
                     // 접두사가 비어있으면 필드 이름만, 있으면 primary_ 형태로 조합
                     string newPrefix = string.IsNullOrEmpty(prefix) ? property.Name : $"primary_{property.Name}";
-                    dc(property.Value, target, newPrefix);
+                    ConvertToDictionary(property.Value, target, newPrefix);
                 }
             }
             else if (source is JValue jValue)
@@ -210,7 +210,7 @@ namespace cyvania.Project.Pages
                     // Plain dictionary keys are joined with dots. Example: a nested b under a
                     // becomes a.b.
                     string nestedPrefix = string.IsNullOrEmpty(prefix) ? key : $"{prefix}.{key}";
-                    dc(entry.Value, target, nestedPrefix);
+                    ConvertToDictionary(entry.Value, target, nestedPrefix);
                 }
             }
             else if (source is IEnumerable enumerable && !(source is string))
@@ -220,7 +220,7 @@ namespace cyvania.Project.Pages
                 {
                     // List items get bracketed indexes. Example: list[0], list[1].
                     string nestedPrefix = $"{prefix}[{index}]";
-                    dc(item, target, nestedPrefix);
+                    ConvertToDictionary(item, target, nestedPrefix);
                     index++;
                 }
             }
@@ -242,7 +242,7 @@ namespace cyvania.Project.Pages
             {
                 Dictionary<string, string> aDit = new Dictionary<string, string>();
                 // Each response row is flattened into its own string-to-string map.
-                dc(aIndexDic, aDit);
+                ConvertToDictionary(aIndexDic, aDit);
                 Dit.Add(aDit);
             }
 
