@@ -145,16 +145,16 @@ namespace cyvania.Project.Pages
                 toDateInput = "";
             }
 
-            string text = PartNameTextBox.Text;
+            string partName = PartNameTextBox.Text;
             // The first entry of each combo is "전체", which narrows nothing.
             string storage = StorageStateCombo.GetSelectedIndex() > 0 ? StorageStateCombo.GetSelectedItemText() : null; // 보관방법
             string kind = KindCombo.GetSelectedIndex() > 0 ? KindCombo.GetSelectedItemText() : null;                    // 축종
 
             // The input list takes no storage or species argument, so the server narrows by the
             // dates and part-name text, and the rows are narrowed below by the names the combos show.
-            var List = GetMaterialInputListAPI.Request(fromDateInput, toDateInput, "", text);
+            var inputList = GetMaterialInputListAPI.Request(fromDateInput, toDateInput, "", partName);
             // A null or empty response becomes an empty table, and the grid and count are cleared.
-            DataTable result = ParsingGridData(List) ?? new DataTable();
+            DataTable result = ParsingGridData(inputList) ?? new DataTable();
 
             string Field(DataRow row, string column) => result.Columns.Contains(column) ? row[column].ToString() : "";
             foreach (DataRow row in result.Select())
