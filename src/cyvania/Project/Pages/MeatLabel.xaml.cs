@@ -447,21 +447,21 @@ namespace cyvania.Project.Pages
         #region 스캔 시리얼 포트
         private void Setup_ScanSerial()
         {
-            DataTable dy = Manager.Ins.settingSerial.GetItem("", "스캐너");
-            if (dy == null || dy.Rows.Count == 0)
+            DataTable serialRows = Manager.Ins.settingSerial.GetItem("", "스캐너");
+            if (serialRows == null || serialRows.Rows.Count == 0)
             {
                 ScannerState.ToggleState = GetStateByToggleText("해제", ScannerState);
                 ScannerStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
             }
             else
             {
-                DataRow st = dy.Rows[0];
+                DataRow serialSetting = serialRows.Rows[0];
                 // 스캐너에 대한 SerialPort 객체 연결
-                sp_Scan.PortName = st["port"].ToString();
-                sp_Scan.BaudRate = int.Parse(st["rate"].ToString());
-                sp_Scan.DataBits = int.Parse(st["bit"].ToString());
-                sp_Scan.Parity = commonFunc.GetParityByString(st["parity"].ToString());
-                sp_Scan.StopBits = commonFunc.GetStopBitByString(st["stop_bit"].ToString());
+                sp_Scan.PortName = serialSetting["port"].ToString();
+                sp_Scan.BaudRate = int.Parse(serialSetting["rate"].ToString());
+                sp_Scan.DataBits = int.Parse(serialSetting["bit"].ToString());
+                sp_Scan.Parity = commonFunc.GetParityByString(serialSetting["parity"].ToString());
+                sp_Scan.StopBits = commonFunc.GetStopBitByString(serialSetting["stop_bit"].ToString());
                 sp_Scan.ReadTimeout = 1000;
                 Connect_ScanSerial();
             }
@@ -566,8 +566,8 @@ namespace cyvania.Project.Pages
                                 {
                                     // On success the first returned input row selects that day's
                                     // inputs in the combo and preselects the scanned one.
-                                    DataTable daraTable = ParsingGridData(inputInfo);
-                                    DataRow row = daraTable.Rows[0];
+                                    DataTable dataTable = ParsingGridData(inputInfo);
+                                    DataRow row = dataTable.Rows[0];
                                     SetupInputNoCombo(row["imiDT"].ToString()!, row["imiIdx"].ToString());
 
                                 }
@@ -575,9 +575,9 @@ namespace cyvania.Project.Pages
 
                         }));
                     }
-                    catch (Exception e1)
+                    catch (Exception ex)
                     {
-                        Console.WriteLine(e1);
+                        Console.WriteLine(ex);
                     }
                 }
                 else
@@ -604,22 +604,22 @@ namespace cyvania.Project.Pages
         #region 저울 시리얼 포트
         private void Setup_ScaleSerial()
         {
-            DataTable dy = Manager.Ins.settingSerial.GetItem("", "저울");
-            if (dy == null || dy.Rows.Count == 0)
+            DataTable serialRows = Manager.Ins.settingSerial.GetItem("", "저울");
+            if (serialRows == null || serialRows.Rows.Count == 0)
             {
                 ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
                 WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
             }
             else
             {
-                DataRow st = dy.Rows[0];
+                DataRow serialSetting = serialRows.Rows[0];
                 try
                 {
-                    sp_sale.PortName = st["port"].ToString();
-                    sp_sale.BaudRate = int.Parse(st["rate"].ToString());
-                    sp_sale.DataBits = int.Parse(st["bit"].ToString());
-                    sp_sale.Parity = commonFunc.GetParityByString(st["parity"].ToString());
-                    sp_sale.StopBits = commonFunc.GetStopBitByString(st["stop_bit"].ToString());
+                    sp_sale.PortName = serialSetting["port"].ToString();
+                    sp_sale.BaudRate = int.Parse(serialSetting["rate"].ToString());
+                    sp_sale.DataBits = int.Parse(serialSetting["bit"].ToString());
+                    sp_sale.Parity = commonFunc.GetParityByString(serialSetting["parity"].ToString());
+                    sp_sale.StopBits = commonFunc.GetStopBitByString(serialSetting["stop_bit"].ToString());
                     sp_sale.ReadTimeout = 1000;
                     ScaleState.ToggleState = GetStateByToggleText("연결", ScaleState);
                     Connect_ScaleSerial();
@@ -713,15 +713,15 @@ namespace cyvania.Project.Pages
                         {
                             weight = 0.0d;
                         }
-                        string? org = "0";
-                        double stdOrg = 0.0d;
-                        org = PackWeightCategory.Tag as string;
-                        공중량 = org;
-                        stdOrg = commonFunc.DoubleParse(org);
+                        string? packWeightText = "0";
+                        double packWeight = 0.0d;
+                        packWeightText = PackWeightCategory.Tag as string;
+                        공중량 = packWeightText;
+                        packWeight = commonFunc.DoubleParse(packWeightText);
                         // The shown weight is the scale reading plus the selected pack weight. For
                         // example, 1.2 on the scale with a pack tag of "0.05" shows 1.25. With no
                         // pack selected, the tag is null and is parsed by DoubleParse.
-                        WeightTextBox.Text = (weight + stdOrg).ToString();
+                        WeightTextBox.Text = (weight + packWeight).ToString();
                         // Every model except SWII-6CS uses the stable-frame ("ST") state machine
                         // below. SWII-6CS uses the delta-based stability check in the else branch.
                         if (!modelNM.Equals("SWII-6CS"))
@@ -873,7 +873,7 @@ namespace cyvania.Project.Pages
         /// </summary>
         public double GetScaleWeight(string Result, string modelNM)
         {
-            double temp = 0.0d;
+            double weight = 0.0d;
             try
             {
                 switch (modelNM)
@@ -888,23 +888,23 @@ namespace cyvania.Project.Pages
                         }
                         // EC-D sends grams in the 5 characters from index 10. For example, "01250"
                         // becomes 1.25 in kg mode, rounded to 2 decimals.
-                        double.TryParse(Result.Substring(10, 5), out temp);
+                        double.TryParse(Result.Substring(10, 5), out weight);
                         if (WeightModeCombo.GetSelectedItemData().ToString().ToLower() == "kg")
                         {
-                            temp = commonFunc.RoundParse(temp * 0.001, 2);
+                            weight = commonFunc.RoundParse(weight * 0.001, 2);
                         }
                         else if (WeightModeCombo.GetSelectedItemData().ToString().ToLower() == "g")
                         {
-                            temp = commonFunc.RoundParse(temp, 2);
+                            weight = commonFunc.RoundParse(weight, 2);
                         }
                         break;
                     case "SWII-6CS":
                         // SWII-6CS frames are the number followed by "g\r". The value is divided
                         // by 1000 for kg mode and used as it is otherwise.
-                        double.TryParse(Result.Replace("g\r", ""), out temp);
+                        double.TryParse(Result.Replace("g\r", ""), out weight);
                         if (WeightModeCombo.GetSelectedItemData().ToString().ToLower() == "kg")
                         {
-                            temp /= 1000;
+                            weight /= 1000;
                         }
                         break;
                     case "육가공저울":
@@ -919,29 +919,29 @@ namespace cyvania.Project.Pages
                         // grams, which are divided by 1000 for kg. The other models send kg, which
                         // are multiplied by 1000 for g. Where the unit already matches, the value
                         // is left unrounded.
-                        double.TryParse(Result.Substring(10, 7), out temp);
+                        double.TryParse(Result.Substring(10, 7), out weight);
                         if (WeightModeCombo.GetSelectedItemData().ToString().ToLower() == "kg")
                         {
                             if (modelNM.Equals("CL5200") || modelNM.Equals("CL5100"))
                             {
-                                temp = commonFunc.RoundParse(temp / 1000, 2);
+                                weight = commonFunc.RoundParse(weight / 1000, 2);
                             }
                         }
                         else if (WeightModeCombo.GetSelectedItemData().ToString().ToLower() == "g")
                         {
                             if (!modelNM.Equals("CL5200") && !modelNM.Equals("CL5100"))
                             {
-                                temp = commonFunc.RoundParse(temp * 1000, 2);
+                                weight = commonFunc.RoundParse(weight * 1000, 2);
                             }
                         }
                         break;
-                    default: temp = 0; return 0.0;
+                    default: weight = 0; return 0.0;
                 }
             }
             catch (Exception)
             {
             }
-            return temp;
+            return weight;
         }
 
         /// <summary>
@@ -1023,11 +1023,11 @@ namespace cyvania.Project.Pages
                 LabelInfo3.AddComboBoxItem(labelName, labelValue);
             }
             SettingPrinterDB sdb = new(false);
-            DataTable dt2 = sdb.GetItems() ?? new DataTable();
+            DataTable printerRows = sdb.GetItems() ?? new DataTable();
 
-            for (int i = 0; i < dt2.Rows.Count; i++)
+            for (int i = 0; i < printerRows.Rows.Count; i++)
             {
-                DataRow row = dt2.Rows[i];
+                DataRow row = printerRows.Rows[i];
                 string printer_label_name = row["printer_label_name"].ToString()!; // 프린터 라벨 이름 (선택 값)
                 string printer_number = row["printer_number"].ToString()!; // 1번, 2번, 3번 구분
                 string printer_label = row["printer_label"].ToString()!; // 실제 라벨 값
@@ -1970,11 +1970,11 @@ namespace cyvania.Project.Pages
             string imagePath = isConnected
                 ? "pack://application:,,,/Resources/PImages/MeatInput/스캔ON.png"
                 : "pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png";
-            var all = new Dictionary<string, Image>
+            var statusImages = new Dictionary<string, Image>
     {
         { "1번", PrinterStatus1 }, { "2번", PrinterStatus2 }, { "3번", PrinterStatus3 }
     };
-            var lable = new Dictionary<string, ZENMETROComboBox>
+            var printerCombos = new Dictionary<string, ZENMETROComboBox>
     {
         { "1번", LabelPrinter1 }, { "2번", LabelPrinter2 }, { "3번", LabelPrinter3 }
     };
@@ -1988,14 +1988,14 @@ namespace cyvania.Project.Pages
         { "2번", () => productContainer.프린터타입2 = "없음" },
         { "3번", () => productContainer.프린터타입3 = "없음" }
     };
-            if (all.ContainsKey(number))
-                all[number].Source = new BitmapImage(new Uri(imagePath));
+            if (statusImages.ContainsKey(number))
+                statusImages[number].Source = new BitmapImage(new Uri(imagePath));
 
-            // Indexing lable, info and action assumes a known slot number. Any other number throws
+            // Indexing printerCombos, info and action assumes a known slot number. Any other number throws
             // here even though the icon lookup above is guarded.
-            if (!isConnected && lable[number].GetSelectedValue().ToString() != "선택없음")
+            if (!isConnected && printerCombos[number].GetSelectedValue().ToString() != "선택없음")
             {
-                lable[number].SelectValue("선택없음");
+                printerCombos[number].SelectValue("선택없음");
                 info[number].SelectValue("선택없음");
                 ZENMETROMessageBox.Info($"사용할 수 없는 {number} 프린터입니다.", "프린터 연결을 확인해주세요.");
                 action[number]();
