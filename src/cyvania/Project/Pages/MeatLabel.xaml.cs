@@ -806,14 +806,14 @@ namespace cyvania.Project.Pages
                             // The stability tolerance between two consecutive readings is 5 in g
                             // mode or 0.004 in kg mode, which is about the same mass in both
                             // units.
-                            double isStableValue = 0.0;
+                            double stableTolerance = 0.0;
                             if (WeightModeCombo.GetSelectedItemData().ToString() == "g")
                             {
-                                isStableValue = 5;
+                                stableTolerance = 5;
                             }
                             else
                             {
-                                isStableValue = 0.004;
+                                stableTolerance = 0.004;
                             }
 
 
@@ -821,7 +821,7 @@ namespace cyvania.Project.Pages
                             // below MinWight, restarts the count. More than 25 consecutive
                             // readings within tolerance are needed before CheckStability runs.
                             if (lastWeight <= commonFunc.DoubleParse(Manager.Ins.setting.MinWight) ||
-                                Math.Abs(weight - lastWeight) > isStableValue)
+                                Math.Abs(weight - lastWeight) > stableTolerance)
                             {
                                 isStable = false;
                                 STUtc = 0;
@@ -2200,7 +2200,7 @@ namespace cyvania.Project.Pages
         private void PrintLabelBtn_Click(object sender, RoutedEventArgs e)
         {
             productContainer.중량 = WeightTextBox.Text;
-            decimal standard = commonFunc.DecimalParse(LestWeightLabel.Content as string);
+            decimal remainingWeight = commonFunc.DecimalParse(LestWeightLabel.Content as string);
             decimal convertWeight = Convert.ToDecimal(WeightTextBox.Text);
             // Converts the shown weight to kg so it can be compared with the remaining weight of
             // the material input.
@@ -2208,7 +2208,7 @@ namespace cyvania.Project.Pages
 
             // isRemainingWeight is a readonly true, so the remaining-weight check below never
             // blocks a print.
-            if (!isRemainingWeight && standard < nowWeight)
+            if (!isRemainingWeight && remainingWeight < nowWeight)
             {
                 ZENMETROMessageBox.Info("잔여중량 확인", "잔여중량이 생산 지시할 중량보다 적습니다.");
                 return;
