@@ -31,8 +31,8 @@ namespace cyvania.Project.Pages
     {
         private string 공중량 = "";
 
-        private int STUtc = 0;
-        private int STCount = 0;
+        private int stableFrameCount = 0;
+        private int stableFrameCountAtPrint = 0;
         private int autoLabelCount = 0;
         private double lastWeight = 0.0;
         private bool isStable = false;
@@ -748,18 +748,18 @@ namespace cyvania.Project.Pages
                             }
                             // Auto print needs all of the following: a stable frame, above
                             // MinWight, auto mode, at least 10 stable frames since the last auto
-                            // print (STUtc minus STCount), no print already flagged, and READY
+                            // print (stableFrameCount minus stableFrameCountAtPrint), no print already flagged, and READY
                             // status.
                             if ((weight > commonFunc.DoubleParse(Manager.Ins.setting.MinWight)) && result.StartsWith("ST"))
                             {
                                 if (SettingManualPrintToggle.GetValue().ToString() == "자동발행"
-                                    && STUtc >= STCount + 10
+                                    && stableFrameCount >= stableFrameCountAtPrint + 10
                                     && autoLabelCount == 0
                                     && WeightStatus == "READY")
                                 {
-                                    // STCount records the frame counter at this print. The next
+                                    // stableFrameCountAtPrint records the frame counter at this print. The next
                                     // auto print therefore needs at least 10 more stable frames.
-                                    STCount = STUtc;
+                                    stableFrameCountAtPrint = stableFrameCount;
                                     string scaleSign = WeightTextBox.Text.Substring(0, 1);
                                     if (scaleSign.Equals("-"))
                                     {
@@ -786,12 +786,12 @@ namespace cyvania.Project.Pages
                                 {
                                     autoLabelCount = 0;
                                 }
-                                // STUtc counts stable frames and wraps to 0 after 10,000,000 so
-                                // the int cannot overflow. Right after the wrap, the STUtc >=
-                                // STCount + 10 test stays false until STCount is passed again.
-                                STUtc++;
-                                if (STUtc > 10000000)
-                                    STUtc = 0;
+                                // stableFrameCount counts stable frames and wraps to 0 after 10,000,000 so
+                                // the int cannot overflow. Right after the wrap, the stableFrameCount >=
+                                // stableFrameCountAtPrint + 10 test stays false until stableFrameCountAtPrint is passed again.
+                                stableFrameCount++;
+                                if (stableFrameCount > 10000000)
+                                    stableFrameCount = 0;
                             }
                         }
                         else
@@ -824,14 +824,14 @@ namespace cyvania.Project.Pages
                                 Math.Abs(weight - lastWeight) > stableTolerance)
                             {
                                 isStable = false;
-                                STUtc = 0;
+                                stableFrameCount = 0;
                             }
                             else
                             {
-                                STUtc++;
+                                stableFrameCount++;
 
                                 isStable = true;
-                                if (STUtc > 25) CheckStability();
+                                if (stableFrameCount > 25) CheckStability();
                             }
                             Console.WriteLine(Math.Abs(weight - lastWeight));
                             // lastWeight is the raw scale reading without the pack weight, so the
