@@ -48,7 +48,7 @@ namespace cyvania.Project.Pages
         private readonly InputContainer inputContainer = new InputContainer();
         private BoxContainer boxContainer = new BoxContainer();
         private readonly CommonFunc commonFunc = new CommonFunc();
-        private readonly SerialPort sp_sale = new SerialPort();
+        private readonly SerialPort sp_Scale = new SerialPort();
         private readonly SerialPort sp_Scan = new SerialPort();
         private int FirstScanToggle = 1;
         private int FirstWeightToggle = 1;
@@ -615,18 +615,18 @@ namespace cyvania.Project.Pages
                 DataRow serialSetting = serialRows.Rows[0];
                 try
                 {
-                    sp_sale.PortName = serialSetting["port"].ToString();
-                    sp_sale.BaudRate = int.Parse(serialSetting["rate"].ToString());
-                    sp_sale.DataBits = int.Parse(serialSetting["bit"].ToString());
-                    sp_sale.Parity = commonFunc.GetParityByString(serialSetting["parity"].ToString());
-                    sp_sale.StopBits = commonFunc.GetStopBitByString(serialSetting["stop_bit"].ToString());
-                    sp_sale.ReadTimeout = 1000;
+                    sp_Scale.PortName = serialSetting["port"].ToString();
+                    sp_Scale.BaudRate = int.Parse(serialSetting["rate"].ToString());
+                    sp_Scale.DataBits = int.Parse(serialSetting["bit"].ToString());
+                    sp_Scale.Parity = commonFunc.GetParityByString(serialSetting["parity"].ToString());
+                    sp_Scale.StopBits = commonFunc.GetStopBitByString(serialSetting["stop_bit"].ToString());
+                    sp_Scale.ReadTimeout = 1000;
                     ScaleState.ToggleState = GetStateByToggleText("연결", ScaleState);
                     Connect_ScaleSerial();
                 }
                 catch
                 {
-                    sp_sale.Close();
+                    sp_Scale.Close();
                     ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
                     WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
                 }
@@ -637,16 +637,16 @@ namespace cyvania.Project.Pages
         {
             try
             {
-                sp_sale.Open();
-                sp_sale.DataReceived += new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+                sp_Scale.Open();
+                sp_Scale.DataReceived += new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
                 WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔ON.png"));
             }
             catch (Exception e)
             {
                 Console.WriteLine(e);
                 ZENMETROMessageBox.Error("저울 연결실패", "저울연결 상태를 확인해주세요.");
-                sp_sale.Close();
-                sp_sale.DataReceived -= Lib_serialPort_DataReceived;
+                sp_Scale.Close();
+                sp_Scale.DataReceived -= Lib_serialPort_DataReceived;
                 FirstWeightToggle = 1;
                 ScaleState.ToggleState = ZENMETROToggleButton.EState.Second;
                 WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
@@ -663,14 +663,14 @@ namespace cyvania.Project.Pages
             try
             {
                 string result = "";
-                if (sp_sale.IsOpen)
+                if (sp_Scale.IsOpen)
                 {
                     try
                     {
                         // ReadLine blocks until a newline or until the 1000 ms ReadTimeout runs
                         // out. A timeout or a read error drops this frame silently instead of
                         // closing the port.
-                        result = sp_sale.ReadLine().Replace("\0", "");
+                        result = sp_Scale.ReadLine().Replace("\0", "");
                     }
                     catch
                     {
@@ -842,8 +842,8 @@ namespace cyvania.Project.Pages
                 }
                 else
                 {
-                    sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
-                    sp_sale.Close();
+                    sp_Scale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+                    sp_Scale.Close();
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
@@ -855,8 +855,8 @@ namespace cyvania.Project.Pages
             }
             catch (Exception)
             {
-                sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
-                sp_sale.Close();
+                sp_Scale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+                sp_Scale.Close();
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
@@ -975,8 +975,8 @@ namespace cyvania.Project.Pages
         /// </summary>
         private void Unloaded_event(object sender, RoutedEventArgs e)
         {
-            sp_sale.Close();
-            sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+            sp_Scale.Close();
+            sp_Scale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
             sp_Scan.Close();
             sp_Scan.DataReceived -= new SerialDataReceivedEventHandler(ScanDataReceivedHandler);
         }
@@ -1642,16 +1642,16 @@ namespace cyvania.Project.Pages
                 if (!ZENMETROMessageBox.Confirm("저울 연결해제", "저울 연결 해제하시겠습니까?"))
                 {
                     FirstWeightToggle = 1;
-                    sp_sale.Close();
-                    sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+                    sp_Scale.Close();
+                    sp_Scale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
                     ScaleState.ToggleState = ZENMETROToggleButton.EState.First;
                     productContainer.WEIGHT_TYPE = "연결";
                     Connect_ScaleSerial();
                     return;
                 }
-                sp_sale.Close();
+                sp_Scale.Close();
                 WeightTextBox.Focus();
-                sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+                sp_Scale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
                 WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
             }
         }
