@@ -542,10 +542,9 @@ namespace cyvania.Project.Pages
                                     {
                                         if (ZENMETROMessageBox.Confirm("투입처리가 되지 않은 제품입니다.", "투입하시겠습니까?"))
                                         {
-                                            string? key = orgParentIdx;
                                             List<string> idxList = new List<string>()
                                             {
-                                                key!
+                                                orgParentIdx!
                                             };
 
                                             // Registers the raw material as an input in "단일" mode.
@@ -1334,8 +1333,7 @@ namespace cyvania.Project.Pages
                 ZENMETROMessageBox.Info("원료육 선택 필요", "원료육을 선택해주세요.");
                 return;
             }
-            string inputIdx = inputContainer.투입인덱스;
-            Dictionary<string, string>? parseResult = SetMaterialRunOutAPI.Request(inputIdx!);
+            Dictionary<string, string>? parseResult = SetMaterialRunOutAPI.Request(inputContainer.투입인덱스!);
             if (parseResult == null || parseResult["msg"] != "REGIST-COMPLETE")
             {
                 ZENMETROMessageBox.Error("소진실패", "소진에 실패하였습니다.");
@@ -1411,9 +1409,7 @@ namespace cyvania.Project.Pages
             double cost = double.Parse(CostTextBox.Text.ToString());
             // The discount box is cleared when it gets focus; an empty discount counts as 0.
             double discount = string.IsNullOrEmpty(DiscountTextBox.Text) ? 0 : double.Parse(DiscountTextBox.Text);
-            string? mod = "0";
-            mod = PackWeightCategory.Tag as string;
-            공중량 = mod;
+            공중량 = PackWeightCategory.Tag as string;
             productContainer.판매중량 = SaleTextBox.Text.ToString();
             string selectedWeightMode = WeightModeCombo.GetSelectedItemData()?.ToString() ?? "";
             // The sale box holds the number with the unit appended, such as "1.25kg", so the unit
