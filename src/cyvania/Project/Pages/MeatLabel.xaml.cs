@@ -1406,11 +1406,11 @@ namespace cyvania.Project.Pages
             }
             // double.Parse throws on text such as "." or "-". Callers in TextChanged handlers
             // catch this through the try block in Amouncal_TextChanged.
-            double cost = double.Parse(CostTextBox.Text.ToString());
+            double cost = double.Parse(CostTextBox.Text);
             // The discount box is cleared when it gets focus; an empty discount counts as 0.
             double discount = string.IsNullOrEmpty(DiscountTextBox.Text) ? 0 : double.Parse(DiscountTextBox.Text);
             공중량 = PackWeightCategory.Tag as string;
-            productContainer.판매중량 = SaleTextBox.Text.ToString();
+            productContainer.판매중량 = SaleTextBox.Text;
             string selectedWeightMode = WeightModeCombo.GetSelectedItemData()?.ToString() ?? "";
             // The sale box holds the number with the unit appended, such as "1.25kg", so the unit
             // is removed before parsing.
@@ -2215,7 +2215,7 @@ namespace cyvania.Project.Pages
             if (WeightModeCombo.GetSelectedItemData().ToString() == "kg")
                 productContainer.ORG_WEIGHT = commonFunc.RoundParse(commonFunc.DoubleParse(WeightTextBox.Text) * 1000, 2).ToString();
             else
-                productContainer.ORG_WEIGHT = WeightTextBox.Text.ToString();
+                productContainer.ORG_WEIGHT = WeightTextBox.Text;
             if (productContainer.품목인덱스 is null)
             {
                 ZENMETROMessageBox.Info("정보", "품목이 선택되지 않았습니다");
