@@ -31,8 +31,8 @@ namespace cyvania.Project.Pages
     {
         private string 공중량 = "";
 
-        private int STUtc = 0;
-        private int STCount = 0;
+        private int stableFrameCount = 0;
+        private int stableFrameCountAtPrint = 0;
         private int autoLabelCount = 0;
         private double lastWeight = 0.0;
         private bool isStable = false;
@@ -48,7 +48,7 @@ namespace cyvania.Project.Pages
         private readonly InputContainer inputContainer = new InputContainer();
         private BoxContainer boxContainer = new BoxContainer();
         private readonly CommonFunc commonFunc = new CommonFunc();
-        private readonly SerialPort sp_sale = new SerialPort();
+        private readonly SerialPort sp_Scale = new SerialPort();
         private readonly SerialPort sp_Scan = new SerialPort();
         private int FirstScanToggle = 1;
         private int FirstWeightToggle = 1;
@@ -447,21 +447,21 @@ namespace cyvania.Project.Pages
         #region 스캔 시리얼 포트
         private void Setup_ScanSerial()
         {
-            DataTable dy = Manager.Ins.settingSerial.GetItem("", "스캐너");
-            if (dy == null || dy.Rows.Count == 0)
+            DataTable serialRows = Manager.Ins.settingSerial.GetItem("", "스캐너");
+            if (serialRows == null || serialRows.Rows.Count == 0)
             {
                 ScannerState.ToggleState = GetStateByToggleText("해제", ScannerState);
                 ScannerStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
             }
             else
             {
-                DataRow st = dy.Rows[0];
+                DataRow serialSetting = serialRows.Rows[0];
                 // 스캐너에 대한 SerialPort 객체 연결
-                sp_Scan.PortName = st["port"].ToString();
-                sp_Scan.BaudRate = int.Parse(st["rate"].ToString());
-                sp_Scan.DataBits = int.Parse(st["bit"].ToString());
-                sp_Scan.Parity = commonFunc.GetParityByString(st["parity"].ToString());
-                sp_Scan.StopBits = commonFunc.GetStopBitByString(st["stop_bit"].ToString());
+                sp_Scan.PortName = serialSetting["port"].ToString();
+                sp_Scan.BaudRate = int.Parse(serialSetting["rate"].ToString());
+                sp_Scan.DataBits = int.Parse(serialSetting["bit"].ToString());
+                sp_Scan.Parity = commonFunc.GetParityByString(serialSetting["parity"].ToString());
+                sp_Scan.StopBits = commonFunc.GetStopBitByString(serialSetting["stop_bit"].ToString());
                 sp_Scan.ReadTimeout = 1000;
                 Connect_ScanSerial();
             }
@@ -542,10 +542,9 @@ namespace cyvania.Project.Pages
                                     {
                                         if (ZENMETROMessageBox.Confirm("투입처리가 되지 않은 제품입니다.", "투입하시겠습니까?"))
                                         {
-                                            string? key = orgParentIdx;
                                             List<string> idxList = new List<string>()
                                             {
-                                                key!
+                                                orgParentIdx!
                                             };
 
                                             // Registers the raw material as an input in "단일" mode.
@@ -566,8 +565,8 @@ namespace cyvania.Project.Pages
                                 {
                                     // On success the first returned input row selects that day's
                                     // inputs in the combo and preselects the scanned one.
-                                    DataTable daraTable = ParsingGridData(inputInfo);
-                                    DataRow row = daraTable.Rows[0];
+                                    DataTable dataTable = ParsingGridData(inputInfo);
+                                    DataRow row = dataTable.Rows[0];
                                     SetupInputNoCombo(row["imiDT"].ToString()!, row["imiIdx"].ToString());
 
                                 }
@@ -575,9 +574,9 @@ namespace cyvania.Project.Pages
 
                         }));
                     }
-                    catch (Exception e1)
+                    catch (Exception ex)
                     {
-                        Console.WriteLine(e1);
+                        Console.WriteLine(ex);
                     }
                 }
                 else
@@ -604,29 +603,29 @@ namespace cyvania.Project.Pages
         #region 저울 시리얼 포트
         private void Setup_ScaleSerial()
         {
-            DataTable dy = Manager.Ins.settingSerial.GetItem("", "저울");
-            if (dy == null || dy.Rows.Count == 0)
+            DataTable serialRows = Manager.Ins.settingSerial.GetItem("", "저울");
+            if (serialRows == null || serialRows.Rows.Count == 0)
             {
                 ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
                 WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
             }
             else
             {
-                DataRow st = dy.Rows[0];
+                DataRow serialSetting = serialRows.Rows[0];
                 try
                 {
-                    sp_sale.PortName = st["port"].ToString();
-                    sp_sale.BaudRate = int.Parse(st["rate"].ToString());
-                    sp_sale.DataBits = int.Parse(st["bit"].ToString());
-                    sp_sale.Parity = commonFunc.GetParityByString(st["parity"].ToString());
-                    sp_sale.StopBits = commonFunc.GetStopBitByString(st["stop_bit"].ToString());
-                    sp_sale.ReadTimeout = 1000;
+                    sp_Scale.PortName = serialSetting["port"].ToString();
+                    sp_Scale.BaudRate = int.Parse(serialSetting["rate"].ToString());
+                    sp_Scale.DataBits = int.Parse(serialSetting["bit"].ToString());
+                    sp_Scale.Parity = commonFunc.GetParityByString(serialSetting["parity"].ToString());
+                    sp_Scale.StopBits = commonFunc.GetStopBitByString(serialSetting["stop_bit"].ToString());
+                    sp_Scale.ReadTimeout = 1000;
                     ScaleState.ToggleState = GetStateByToggleText("연결", ScaleState);
                     Connect_ScaleSerial();
                 }
                 catch
                 {
-                    sp_sale.Close();
+                    sp_Scale.Close();
                     ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
                     WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
                 }
@@ -637,16 +636,16 @@ namespace cyvania.Project.Pages
         {
             try
             {
-                sp_sale.Open();
-                sp_sale.DataReceived += new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+                sp_Scale.Open();
+                sp_Scale.DataReceived += new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
                 WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔ON.png"));
             }
             catch (Exception e)
             {
                 Console.WriteLine(e);
                 ZENMETROMessageBox.Error("저울 연결실패", "저울연결 상태를 확인해주세요.");
-                sp_sale.Close();
-                sp_sale.DataReceived -= Lib_serialPort_DataReceived;
+                sp_Scale.Close();
+                sp_Scale.DataReceived -= Lib_serialPort_DataReceived;
                 FirstWeightToggle = 1;
                 ScaleState.ToggleState = ZENMETROToggleButton.EState.Second;
                 WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
@@ -663,14 +662,14 @@ namespace cyvania.Project.Pages
             try
             {
                 string result = "";
-                if (sp_sale.IsOpen)
+                if (sp_Scale.IsOpen)
                 {
                     try
                     {
                         // ReadLine blocks until a newline or until the 1000 ms ReadTimeout runs
                         // out. A timeout or a read error drops this frame silently instead of
                         // closing the port.
-                        result = sp_sale.ReadLine().Replace("\0", "");
+                        result = sp_Scale.ReadLine().Replace("\0", "");
                     }
                     catch
                     {
@@ -713,15 +712,15 @@ namespace cyvania.Project.Pages
                         {
                             weight = 0.0d;
                         }
-                        string? org = "0";
-                        double stdOrg = 0.0d;
-                        org = PackWeightCategory.Tag as string;
-                        공중량 = org;
-                        stdOrg = commonFunc.DoubleParse(org);
+                        string? packWeightText = "0";
+                        double packWeight = 0.0d;
+                        packWeightText = PackWeightCategory.Tag as string;
+                        공중량 = packWeightText;
+                        packWeight = commonFunc.DoubleParse(packWeightText);
                         // The shown weight is the scale reading plus the selected pack weight. For
                         // example, 1.2 on the scale with a pack tag of "0.05" shows 1.25. With no
                         // pack selected, the tag is null and is parsed by DoubleParse.
-                        WeightTextBox.Text = (weight + stdOrg).ToString();
+                        WeightTextBox.Text = (weight + packWeight).ToString();
                         // Every model except SWII-6CS uses the stable-frame ("ST") state machine
                         // below. SWII-6CS uses the delta-based stability check in the else branch.
                         if (!modelNM.Equals("SWII-6CS"))
@@ -748,18 +747,18 @@ namespace cyvania.Project.Pages
                             }
                             // Auto print needs all of the following: a stable frame, above
                             // MinWight, auto mode, at least 10 stable frames since the last auto
-                            // print (STUtc minus STCount), no print already flagged, and READY
+                            // print (stableFrameCount minus stableFrameCountAtPrint), no print already flagged, and READY
                             // status.
                             if ((weight > commonFunc.DoubleParse(Manager.Ins.setting.MinWight)) && result.StartsWith("ST"))
                             {
                                 if (SettingManualPrintToggle.GetValue().ToString() == "자동발행"
-                                    && STUtc >= STCount + 10
+                                    && stableFrameCount >= stableFrameCountAtPrint + 10
                                     && autoLabelCount == 0
                                     && WeightStatus == "READY")
                                 {
-                                    // STCount records the frame counter at this print. The next
+                                    // stableFrameCountAtPrint records the frame counter at this print. The next
                                     // auto print therefore needs at least 10 more stable frames.
-                                    STCount = STUtc;
+                                    stableFrameCountAtPrint = stableFrameCount;
                                     string scaleSign = WeightTextBox.Text.Substring(0, 1);
                                     if (scaleSign.Equals("-"))
                                     {
@@ -786,12 +785,12 @@ namespace cyvania.Project.Pages
                                 {
                                     autoLabelCount = 0;
                                 }
-                                // STUtc counts stable frames and wraps to 0 after 10,000,000 so
-                                // the int cannot overflow. Right after the wrap, the STUtc >=
-                                // STCount + 10 test stays false until STCount is passed again.
-                                STUtc++;
-                                if (STUtc > 10000000)
-                                    STUtc = 0;
+                                // stableFrameCount counts stable frames and wraps to 0 after 10,000,000 so
+                                // the int cannot overflow. Right after the wrap, the stableFrameCount >=
+                                // stableFrameCountAtPrint + 10 test stays false until stableFrameCountAtPrint is passed again.
+                                stableFrameCount++;
+                                if (stableFrameCount > 10000000)
+                                    stableFrameCount = 0;
                             }
                         }
                         else
@@ -806,14 +805,14 @@ namespace cyvania.Project.Pages
                             // The stability tolerance between two consecutive readings is 5 in g
                             // mode or 0.004 in kg mode, which is about the same mass in both
                             // units.
-                            double isStableValue = 0.0;
+                            double stableTolerance = 0.0;
                             if (WeightModeCombo.GetSelectedItemData().ToString() == "g")
                             {
-                                isStableValue = 5;
+                                stableTolerance = 5;
                             }
                             else
                             {
-                                isStableValue = 0.004;
+                                stableTolerance = 0.004;
                             }
 
 
@@ -821,17 +820,17 @@ namespace cyvania.Project.Pages
                             // below MinWight, restarts the count. More than 25 consecutive
                             // readings within tolerance are needed before CheckStability runs.
                             if (lastWeight <= commonFunc.DoubleParse(Manager.Ins.setting.MinWight) ||
-                                Math.Abs(weight - lastWeight) > isStableValue)
+                                Math.Abs(weight - lastWeight) > stableTolerance)
                             {
                                 isStable = false;
-                                STUtc = 0;
+                                stableFrameCount = 0;
                             }
                             else
                             {
-                                STUtc++;
+                                stableFrameCount++;
 
                                 isStable = true;
-                                if (STUtc > 25) CheckStability();
+                                if (stableFrameCount > 25) CheckStability();
                             }
                             Console.WriteLine(Math.Abs(weight - lastWeight));
                             // lastWeight is the raw scale reading without the pack weight, so the
@@ -842,8 +841,8 @@ namespace cyvania.Project.Pages
                 }
                 else
                 {
-                    sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
-                    sp_sale.Close();
+                    sp_Scale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+                    sp_Scale.Close();
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
@@ -855,8 +854,8 @@ namespace cyvania.Project.Pages
             }
             catch (Exception)
             {
-                sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
-                sp_sale.Close();
+                sp_Scale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+                sp_Scale.Close();
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     ScaleState.ToggleState = GetStateByToggleText("해제", ScaleState);
@@ -873,7 +872,7 @@ namespace cyvania.Project.Pages
         /// </summary>
         public double GetScaleWeight(string Result, string modelNM)
         {
-            double temp = 0.0d;
+            double weight = 0.0d;
             try
             {
                 switch (modelNM)
@@ -888,23 +887,23 @@ namespace cyvania.Project.Pages
                         }
                         // EC-D sends grams in the 5 characters from index 10. For example, "01250"
                         // becomes 1.25 in kg mode, rounded to 2 decimals.
-                        double.TryParse(Result.Substring(10, 5), out temp);
+                        double.TryParse(Result.Substring(10, 5), out weight);
                         if (WeightModeCombo.GetSelectedItemData().ToString().ToLower() == "kg")
                         {
-                            temp = commonFunc.RoundParse(temp * 0.001, 2);
+                            weight = commonFunc.RoundParse(weight * 0.001, 2);
                         }
                         else if (WeightModeCombo.GetSelectedItemData().ToString().ToLower() == "g")
                         {
-                            temp = commonFunc.RoundParse(temp, 2);
+                            weight = commonFunc.RoundParse(weight, 2);
                         }
                         break;
                     case "SWII-6CS":
                         // SWII-6CS frames are the number followed by "g\r". The value is divided
                         // by 1000 for kg mode and used as it is otherwise.
-                        double.TryParse(Result.Replace("g\r", ""), out temp);
+                        double.TryParse(Result.Replace("g\r", ""), out weight);
                         if (WeightModeCombo.GetSelectedItemData().ToString().ToLower() == "kg")
                         {
-                            temp /= 1000;
+                            weight /= 1000;
                         }
                         break;
                     case "육가공저울":
@@ -919,29 +918,29 @@ namespace cyvania.Project.Pages
                         // grams, which are divided by 1000 for kg. The other models send kg, which
                         // are multiplied by 1000 for g. Where the unit already matches, the value
                         // is left unrounded.
-                        double.TryParse(Result.Substring(10, 7), out temp);
+                        double.TryParse(Result.Substring(10, 7), out weight);
                         if (WeightModeCombo.GetSelectedItemData().ToString().ToLower() == "kg")
                         {
                             if (modelNM.Equals("CL5200") || modelNM.Equals("CL5100"))
                             {
-                                temp = commonFunc.RoundParse(temp / 1000, 2);
+                                weight = commonFunc.RoundParse(weight / 1000, 2);
                             }
                         }
                         else if (WeightModeCombo.GetSelectedItemData().ToString().ToLower() == "g")
                         {
                             if (!modelNM.Equals("CL5200") && !modelNM.Equals("CL5100"))
                             {
-                                temp = commonFunc.RoundParse(temp * 1000, 2);
+                                weight = commonFunc.RoundParse(weight * 1000, 2);
                             }
                         }
                         break;
-                    default: temp = 0; return 0.0;
+                    default: weight = 0; return 0.0;
                 }
             }
             catch (Exception)
             {
             }
-            return temp;
+            return weight;
         }
 
         /// <summary>
@@ -975,8 +974,8 @@ namespace cyvania.Project.Pages
         /// </summary>
         private void Unloaded_event(object sender, RoutedEventArgs e)
         {
-            sp_sale.Close();
-            sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+            sp_Scale.Close();
+            sp_Scale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
             sp_Scan.Close();
             sp_Scan.DataReceived -= new SerialDataReceivedEventHandler(ScanDataReceivedHandler);
         }
@@ -1023,11 +1022,11 @@ namespace cyvania.Project.Pages
                 LabelInfo3.AddComboBoxItem(labelName, labelValue);
             }
             SettingPrinterDB sdb = new(false);
-            DataTable dt2 = sdb.GetItems() ?? new DataTable();
+            DataTable printerRows = sdb.GetItems() ?? new DataTable();
 
-            for (int i = 0; i < dt2.Rows.Count; i++)
+            for (int i = 0; i < printerRows.Rows.Count; i++)
             {
-                DataRow row = dt2.Rows[i];
+                DataRow row = printerRows.Rows[i];
                 string printer_label_name = row["printer_label_name"].ToString()!; // 프린터 라벨 이름 (선택 값)
                 string printer_number = row["printer_number"].ToString()!; // 1번, 2번, 3번 구분
                 string printer_label = row["printer_label"].ToString()!; // 실제 라벨 값
@@ -1334,8 +1333,7 @@ namespace cyvania.Project.Pages
                 ZENMETROMessageBox.Info("원료육 선택 필요", "원료육을 선택해주세요.");
                 return;
             }
-            string inputIdx = inputContainer.투입인덱스;
-            Dictionary<string, string>? parseResult = SetMaterialRunOutAPI.Request(inputIdx!);
+            Dictionary<string, string>? parseResult = SetMaterialRunOutAPI.Request(inputContainer.투입인덱스!);
             if (parseResult == null || parseResult["msg"] != "REGIST-COMPLETE")
             {
                 ZENMETROMessageBox.Error("소진실패", "소진에 실패하였습니다.");
@@ -1408,13 +1406,11 @@ namespace cyvania.Project.Pages
             }
             // double.Parse throws on text such as "." or "-". Callers in TextChanged handlers
             // catch this through the try block in Amouncal_TextChanged.
-            double cost = double.Parse(CostTextBox.Text.ToString());
+            double cost = double.Parse(CostTextBox.Text);
             // The discount box is cleared when it gets focus; an empty discount counts as 0.
             double discount = string.IsNullOrEmpty(DiscountTextBox.Text) ? 0 : double.Parse(DiscountTextBox.Text);
-            string? mod = "0";
-            mod = PackWeightCategory.Tag as string;
-            공중량 = mod;
-            productContainer.판매중량 = SaleTextBox.Text.ToString();
+            공중량 = PackWeightCategory.Tag as string;
+            productContainer.판매중량 = SaleTextBox.Text;
             string selectedWeightMode = WeightModeCombo.GetSelectedItemData()?.ToString() ?? "";
             // The sale box holds the number with the unit appended, such as "1.25kg", so the unit
             // is removed before parsing.
@@ -1642,16 +1638,16 @@ namespace cyvania.Project.Pages
                 if (!ZENMETROMessageBox.Confirm("저울 연결해제", "저울 연결 해제하시겠습니까?"))
                 {
                     FirstWeightToggle = 1;
-                    sp_sale.Close();
-                    sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+                    sp_Scale.Close();
+                    sp_Scale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
                     ScaleState.ToggleState = ZENMETROToggleButton.EState.First;
                     productContainer.WEIGHT_TYPE = "연결";
                     Connect_ScaleSerial();
                     return;
                 }
-                sp_sale.Close();
+                sp_Scale.Close();
                 WeightTextBox.Focus();
-                sp_sale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
+                sp_Scale.DataReceived -= new SerialDataReceivedEventHandler(Lib_serialPort_DataReceived);
                 WeightScaleStatus.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png"));
             }
         }
@@ -1970,11 +1966,11 @@ namespace cyvania.Project.Pages
             string imagePath = isConnected
                 ? "pack://application:,,,/Resources/PImages/MeatInput/스캔ON.png"
                 : "pack://application:,,,/Resources/PImages/MeatInput/스캔OFF.png";
-            var all = new Dictionary<string, Image>
+            var statusImages = new Dictionary<string, Image>
     {
         { "1번", PrinterStatus1 }, { "2번", PrinterStatus2 }, { "3번", PrinterStatus3 }
     };
-            var lable = new Dictionary<string, ZENMETROComboBox>
+            var printerCombos = new Dictionary<string, ZENMETROComboBox>
     {
         { "1번", LabelPrinter1 }, { "2번", LabelPrinter2 }, { "3번", LabelPrinter3 }
     };
@@ -1988,14 +1984,14 @@ namespace cyvania.Project.Pages
         { "2번", () => productContainer.프린터타입2 = "없음" },
         { "3번", () => productContainer.프린터타입3 = "없음" }
     };
-            if (all.ContainsKey(number))
-                all[number].Source = new BitmapImage(new Uri(imagePath));
+            if (statusImages.ContainsKey(number))
+                statusImages[number].Source = new BitmapImage(new Uri(imagePath));
 
-            // Indexing lable, info and action assumes a known slot number. Any other number throws
+            // Indexing printerCombos, info and action assumes a known slot number. Any other number throws
             // here even though the icon lookup above is guarded.
-            if (!isConnected && lable[number].GetSelectedValue().ToString() != "선택없음")
+            if (!isConnected && printerCombos[number].GetSelectedValue().ToString() != "선택없음")
             {
-                lable[number].SelectValue("선택없음");
+                printerCombos[number].SelectValue("선택없음");
                 info[number].SelectValue("선택없음");
                 ZENMETROMessageBox.Info($"사용할 수 없는 {number} 프린터입니다.", "프린터 연결을 확인해주세요.");
                 action[number]();
@@ -2200,7 +2196,7 @@ namespace cyvania.Project.Pages
         private void PrintLabelBtn_Click(object sender, RoutedEventArgs e)
         {
             productContainer.중량 = WeightTextBox.Text;
-            decimal standard = commonFunc.DecimalParse(LestWeightLabel.Content as string);
+            decimal remainingWeight = commonFunc.DecimalParse(LestWeightLabel.Content as string);
             decimal convertWeight = Convert.ToDecimal(WeightTextBox.Text);
             // Converts the shown weight to kg so it can be compared with the remaining weight of
             // the material input.
@@ -2208,7 +2204,7 @@ namespace cyvania.Project.Pages
 
             // isRemainingWeight is a readonly true, so the remaining-weight check below never
             // blocks a print.
-            if (!isRemainingWeight && standard < nowWeight)
+            if (!isRemainingWeight && remainingWeight < nowWeight)
             {
                 ZENMETROMessageBox.Info("잔여중량 확인", "잔여중량이 생산 지시할 중량보다 적습니다.");
                 return;
@@ -2219,7 +2215,7 @@ namespace cyvania.Project.Pages
             if (WeightModeCombo.GetSelectedItemData().ToString() == "kg")
                 productContainer.ORG_WEIGHT = commonFunc.RoundParse(commonFunc.DoubleParse(WeightTextBox.Text) * 1000, 2).ToString();
             else
-                productContainer.ORG_WEIGHT = WeightTextBox.Text.ToString();
+                productContainer.ORG_WEIGHT = WeightTextBox.Text;
             if (productContainer.품목인덱스 is null)
             {
                 ZENMETROMessageBox.Info("정보", "품목이 선택되지 않았습니다");

@@ -44,7 +44,7 @@ namespace cyvania.Project.Pages
             InputToDateInput.SelectedDateChanged += new SelectionChangedEventHandler(InputToDateInput_SelectedDateChanged);
             // The search-type toggle reloads the grid; the date-type toggle is not subscribed here
             // and gets its handler from the markup, if at all.
-            SearchType.OnChangeState += new EventHandler(SearchaDateType_OnChangeState);
+            SearchType.OnChangeState += new EventHandler(SearchType_OnChangeState);
             StorageStateCombo.SelectionChanged += new SelectionChangedEventHandler(Combo_SelectionChanged);
             KindCombo.SelectionChanged += new SelectionChangedEventHandler(Combo_SelectionChanged);
         }
@@ -252,7 +252,7 @@ namespace cyvania.Project.Pages
         /// <summary>
         /// 검색어 텍스트박스 변경 이벤트 -> 그리드 변경
         /// </summary>
-        void TotalSearchTextBox_TextChanged(Object sender, System.Windows.Input.KeyEventArgs e)
+        void TotalSearchTextBox_KeyDown(Object sender, System.Windows.Input.KeyEventArgs e)
         {
             // Bound to a key event, so searching happens only on Enter and not on every keystroke.
             if (e.Key != System.Windows.Input.Key.Return) return;
@@ -286,7 +286,7 @@ namespace cyvania.Project.Pages
         /// <summary>
         /// 검색타입 변경 -> 데이터 그리드 변경
         /// </summary>
-		void SearchaDateType_OnChangeState(Object sender, EventArgs e) => UpdataGrid();
+		void SearchType_OnChangeState(Object sender, EventArgs e) => UpdataGrid();
 
         /// <summary>
         /// 축종및 보관방법 콤보 변경 -> 데이터 그리드 변경
