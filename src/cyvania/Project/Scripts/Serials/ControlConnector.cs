@@ -16,7 +16,7 @@ namespace cyvania.Project.Scripts.Serials
 		private int _dataBits;
 		private System.Timers.Timer ReconnectionTimer { get; set; }
 
-		public delegate void ReceivedControl(string commend);
+		public delegate void ReceivedControl(string command);
 		public event ReceivedControl OnReceiveControl = (t) => { };
 
 		public delegate void ConnectMethod();
@@ -174,11 +174,11 @@ namespace cyvania.Project.Scripts.Serials
 		/// <summary>
 		/// Returns false when the write fails, such as on a closed or missing port.
 		/// </summary>
-		public bool SendCommned(string commend)
+		public bool SendCommand(string command)
 		{
 			try
 			{
-				Port.Write(commend);
+				Port.Write(command);
 				return true;
 			}
 			catch
