@@ -49,7 +49,7 @@ namespace cyvania.Project.DBControl
             // first; appending needs no shift.
             if (nCurOrder <= nMaxOrder)
             {
-                GetPushOrder(nCurOrder);
+                PushOrder(nCurOrder);
             }
             SQLite _sqlite = new SQLite("database.db");
             _sqlite.Insert(TABLE_NAME, (PACK_ORDER, nCurOrder.ToString()), (PACK_WEIGHT, weight));
@@ -80,7 +80,7 @@ namespace cyvania.Project.DBControl
         /// Shifts every row at or after the position up by one to open a slot; must run before the
         /// insert or two rows share the order.
         /// </summary>
-        private void GetPushOrder(int insertPosition)
+        private void PushOrder(int insertPosition)
         {
             SQLite _sqlite = new SQLite("database.db");
             _sqlite.Command($" UPDATE {TABLE_NAME} SET {PACK_ORDER} = {PACK_ORDER} + 1 WHERE {PACK_ORDER} >= {insertPosition}");
