@@ -83,12 +83,12 @@ namespace cyvania.Project.DBControl
         /// <summary>
         /// Deletes by _id; the argument is matched against _id only.
         /// </summary>
-        public void DeleteItem(string cloud_index)
+        public void DeleteItem(string idx)
         {
             SQLite _sqlite = new SQLite("database.db");
 
             Clause clause = new Clause();
-            clause.AddWhere("and", _ID, "=", cloud_index);
+            clause.AddWhere("and", _ID, "=", idx);
             _sqlite.Delete(TABLE_NAME, clause);
             _sqlite.Close();
         }
