@@ -40,7 +40,7 @@ namespace cyvania.Project.Pages.SettingPages {
             SetProductDefault();
             SetKeypadDefault();
             SetupPrintGrid();
-            SetupParkGrid();
+            SetupPackGrid();
             GetAddrs();
         }
 
@@ -190,7 +190,7 @@ namespace cyvania.Project.Pages.SettingPages {
         /// <summary>
         /// 기본설정의 박스 그리드를 설정합니다.
         /// </summary>
-        private void SetupParkGrid() {
+        private void SetupPackGrid() {
             // A zero star width hides the _id column while keeping it in the row data for edit and
             // delete.
             SettingPackGrid.AddColumn("인덱스", "_id", new DataGridLength(0, DataGridLengthUnitType.Star), false, HorizontalAlignment.Center);

@@ -28,10 +28,10 @@ namespace cyvania.Project.Pages.SettingPages
 
             Manager.Ins.cslog.EventsLog(this.MainForm, this.GetType().Name);
 
-            SetupParkGrid();
+            SetupPackGrid();
         }
 
-        private void SetupParkGrid()
+        private void SetupPackGrid()
         {
             // The zero-width _id column keeps the row key in each row without showing it. The
             // delete and edit actions read it back from the selected row.
