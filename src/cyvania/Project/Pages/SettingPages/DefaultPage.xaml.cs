@@ -111,13 +111,13 @@ namespace cyvania.Project.Pages.SettingPages {
                 // This cast assumes SetupColumnPackGrid has already bound a DataView. Any other
                 // source throws, and the catch below reports the save as failed.
                 var dataTable = ((DataView) PackGrid.ItemsSource).Table;
-                var stringBuilder = "";
+                var packList = "";
                 foreach (DataRow row in dataTable.Rows) {
                     var value = row["hmwcValue"];
                     if (value != DBNull.Value) {
                         // Every kept value is followed by a "|", so 1.5 and 2 give "1.5|2|". Empty
                         // cells are skipped.
-                        stringBuilder += value + "|";
+                        packList += value + "|";
                     }
                 }
 
@@ -128,7 +128,7 @@ namespace cyvania.Project.Pages.SettingPages {
                 defaultSettingDB.ExpiryDate = ExpiryDateToggle.GetValue().ToString();
                 // The list is written only after the loop has finished. If the grid read fails,
                 // nothing in this handler is saved.
-                defaultSettingDB.PackList = stringBuilder;
+                defaultSettingDB.PackList = packList;
 
                 var keys = new List<string> {OverWeightProduce.Tag.ToString(), UseAutoRunout.Tag.ToString()};
                 var values = new List<string> {OverWeightProduce.GetValue().ToString(), UseAutoRunout.GetValue().ToString()};
