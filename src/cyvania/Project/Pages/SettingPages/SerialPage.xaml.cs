@@ -382,11 +382,11 @@ namespace cyvania.Project.Pages.SettingPages
 
                             // Bytes are shown as ASCII, so values above 127 do not display as
                             // sent.
-                            string _reviceTx = System.Text.Encoding.ASCII.GetString(ms.ToArray());
-                            System.Console.WriteLine(_reviceTx);
+                            string receivedText = System.Text.Encoding.ASCII.GetString(ms.ToArray());
+                            System.Console.WriteLine(receivedText);
                             Dispatcher.BeginInvoke((Action)(() =>
                             {
-                                TestTextBox.AppendText(_reviceTx + "\n");
+                                TestTextBox.AppendText(receivedText + "\n");
                                 TestTextBox.ScrollToEnd();
                             }));
 
