@@ -410,10 +410,10 @@ namespace cyvania.Project.Pages.SettingPages
 
         private void UnConnect_Serial(object sender, RoutedEventArgs e)
         {
-            UnConnert();
+            UnConnect();
         }
 
-        private void UnConnert()
+        private void UnConnect()
         {
             // Skipping a closed port avoids writing a disconnect line when nothing was connected.
             if (!sp.IsOpen)
