@@ -81,9 +81,9 @@ namespace cyvania.Project.Pages.SettingPages
             GoodsCateGrid.ItemSource = dtGoodsCate?.DefaultView;
         }
 
-        private void SetupDragGrid(string SllerCDG)
+        private void SetupDragGrid(string sellerCD)
         {
-            DataTable dtKeypad = GetGoodsKeypadAPI.Request(SllerCDG);
+            DataTable dtKeypad = GetGoodsKeypadAPI.Request(sellerCD);
 
             // On a null result the previous items and page stay on screen, because the clear below
             // is skipped.
@@ -111,21 +111,21 @@ namespace cyvania.Project.Pages.SettingPages
 
         private void GoodsTypeToggle_OnChangeState(object sender, EventArgs e)
         {
-            string SllerCD = "";
+            string sellerCD = "";
             // 매장 키패드
             if (GoodsTypeToggle.ToggleState == ZENMETROToggleButton.EState.First)
             {
-                SllerCD = User.SellerCD;
+                sellerCD = User.SellerCD;
             }
             // 전체 키패드
             else
             {
                 // "65535" is passed as the seller code when the second toggle state is chosen,
                 // instead of the user's own code.
-                SllerCD = "65535";
+                sellerCD = "65535";
             }
 
-            SetupDragGrid(SllerCD);
+            SetupDragGrid(sellerCD);
         }
 
         private void SetupGoodsCate(string type)
