@@ -147,9 +147,9 @@ namespace cyvania.Project.Pages.SettingPages
         /// </summary>
         private void SettingPrinterGrid_OnRowSelect(object sender, RoutedEventArgs e)
         {
-            var datarowView = sender as DataGridRow;
+            var row = sender as DataGridRow;
 
-            var data = datarowView.Item as DataRowView;
+            var data = row.Item as DataRowView;
 
             INDEX = data["_id"].ToString();
             PRINTER_NAME = data["printer_name"].ToString();
