@@ -45,7 +45,7 @@ namespace cyvania.Project.Windows
         /// </summary>
         private void SaveLineNameButton_Click(object sender, RoutedEventArgs e)
         {
-            MELBELIO.RESTAPI.SetLabelInfo.Request(Index, hmllTitle.Text.ToString(), "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", hmllType.GetSelectedItemData().ToString(), "Y", "", "", "");
+            MELBELIO.RESTAPI.SetLabelInfo.Request(Index, hmllTitle.Text, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", hmllType.GetSelectedItemData().ToString(), "Y", "", "", "");
             Close();
         }
     }

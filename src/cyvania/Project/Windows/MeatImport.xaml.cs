@@ -81,8 +81,8 @@ namespace cyvania.Project.Windows
 
         private void Combo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-           string kindText = this.KindCombo.GetSelectedItemText()?.ToString();
-            string originText = this.OriginCombo.GetSelectedItemText()?.ToString();
+           string kindText = this.KindCombo.GetSelectedItemText();
+            string originText = this.OriginCombo.GetSelectedItemText();
 
             // Either selection may still be empty or null here. Both are passed as they are to the
             // grade query.
@@ -386,10 +386,10 @@ namespace cyvania.Project.Windows
                 string hgdOrigWeight_lot = hgdOrigWeight;
                 string hgdWeight_lot = hgdWeight;
                 string dtinoutDT_lot = this.LimitDateInput.GetDateBy_yyyy_MM_dd();
-                string hgdCountry = this.OriginCombo.GetSelectedItemText()?.ToString();
-                string hgdLCDNM = this.GradeCombo.GetSelectedItemText()?.ToString();
-                string hggCountry = this.OriginCombo.GetSelectedItemText()?.ToString();
-                string gender = this.GenderCombo.GetSelectedItemText()?.ToString();
+                string hgdCountry = this.OriginCombo.GetSelectedItemText();
+                string hgdLCDNM = this.GradeCombo.GetSelectedItemText();
+                string hggCountry = this.OriginCombo.GetSelectedItemText();
+                string gender = this.GenderCombo.GetSelectedItemText();
 
                 var resultData = SetImportListAPI.Request(
                     hmcIdx,

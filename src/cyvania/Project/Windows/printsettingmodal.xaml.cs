@@ -61,7 +61,7 @@ namespace cyvania.Project.Windows
             LabelCombo.AddComboBoxItem("선택없음", "선택없음");
             // Label templates come from the server; each row's hmllTitle is shown and hmllIdx is
             // kept as the item data.
-            var LabelData = GetLabelListAPI.Request("", "0", "", "") as DataTable;
+            var LabelData = GetLabelListAPI.Request("", "0", "", "");
             foreach (DataRow rows in LabelData.Rows)
             {
                 LabelCombo.AddComboBoxItem(rows["hmllTitle"].ToString(), rows["hmllIdx"].ToString());
@@ -92,9 +92,9 @@ namespace cyvania.Project.Windows
             // from item text; all of these fall back to an empty string when nothing is selected.
             string printerDevice = PrinterDeviceCombo.GetSelectedItemData()?.ToString() ?? "";
             string printerLabel = LabelCombo.GetSelectedItemData()?.ToString() ?? "";
-            string printerLabelName = LabelCombo.GetSelectedItemText()?.ToString() ?? "";
-            string printerNumber = PrinterNumberCombo.GetSelectedItemText()?.ToString() ?? "";
-            string printerType = PrinterTypeCombo.GetSelectedItemText()?.ToString() ?? "";
+            string printerLabelName = LabelCombo.GetSelectedItemText() ?? "";
+            string printerNumber = PrinterNumberCombo.GetSelectedItemText() ?? "";
+            string printerType = PrinterTypeCombo.GetSelectedItemText() ?? "";
 
             // Every field is required; any empty value aborts the save and leaves the dialog open.
             if (String.IsNullOrEmpty(printerName) || String.IsNullOrEmpty(printerDevice) || String.IsNullOrEmpty(printerLabel) || String.IsNullOrEmpty(printerLabelName) || String.IsNullOrEmpty(printerNumber) || String.IsNullOrEmpty(printerType))

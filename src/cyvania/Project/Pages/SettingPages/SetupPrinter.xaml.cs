@@ -97,7 +97,7 @@ namespace cyvania.Project.Pages.SettingPages
                 // An empty INDEX means a new printer is being added. The limit of three rows is
                 // checked only for additions, so editing still works when three printers already
                 // exist.
-                if (string.IsNullOrEmpty(INDEX.ToString()))
+                if (string.IsNullOrEmpty(INDEX))
                 {
                     DataTable update = settingPrinterDB.GetItems();
                     // The check is for exactly three rows, so a table that already holds more than
