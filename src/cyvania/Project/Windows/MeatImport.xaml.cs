@@ -56,7 +56,7 @@ namespace cyvania.Project.Windows
                 SetupGenderCombo();
                 // The grade list depends on species and origin. It starts with both empty and is
                 // reloaded from Combo_SelectionChanged.
-                SetupGrandeCombo("", "");
+                SetupGradeCombo("", "");
 
                 this.PageLoadingModal.Visibility= Visibility.Hidden;
             };
@@ -86,7 +86,7 @@ namespace cyvania.Project.Windows
 
             // Either selection may still be empty or null here. Both are passed as they are to the
             // grade query.
-            SetupGrandeCombo(kindText, originText);
+            SetupGradeCombo(kindText, originText);
         }
         
         private void SetupKindCombo()
@@ -129,7 +129,7 @@ namespace cyvania.Project.Windows
             }
         }
 
-        private void SetupGrandeCombo(string kind, string origin)
+        private void SetupGradeCombo(string kind, string origin)
         {
             this.GradeCombo.ClearItems();
 
