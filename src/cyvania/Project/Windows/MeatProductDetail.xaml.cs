@@ -300,7 +300,7 @@ namespace cyvania.Project.Windows
 			int cnt = ProductDetailGrid.dataGrid.SelectedItems.Count;
 			// Holds a copy of the grid's selection, since DoEvents in the loop below lets a click on
 			// the grid change the live list.
-			IList outParam = new ArrayList(ProductDetailGrid.dataGrid.SelectedItems);
+			IList selectedRows = new ArrayList(ProductDetailGrid.dataGrid.SelectedItems);
 
 			if(cnt <= 0)
 			{
@@ -326,7 +326,7 @@ namespace cyvania.Project.Windows
 			int sucCnt = 0;
 			int errCnt = 0;
 
-			foreach(var dr in outParam)
+			foreach(var dr in selectedRows)
 			{
 				// Busy-waits while paused, pumping messages so the progress box can switch state
 				// back to running or stop.
