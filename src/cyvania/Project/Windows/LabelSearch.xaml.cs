@@ -193,8 +193,7 @@ namespace cyvania.Project.Windows
                 {
                     if (item is DataRowView rowView)
                     {
-                        DataRow row = rowView.Row;
-                        ReceiveData(row);
+                        ReceiveData(rowView.Row);
                     }
                 }
             }
@@ -209,8 +208,7 @@ namespace cyvania.Project.Windows
                 {
                     if (item is DataRowView rowView)
                     {
-                        DataRow row = rowView.Row;
-                        ReceiveData(row);
+                        ReceiveData(rowView.Row);
                     }
                 }
             }
@@ -225,8 +223,7 @@ namespace cyvania.Project.Windows
                 {
                     if (item is DataRowView rowView)
                     {
-                        DataRow row = rowView.Row;
-                        ReceiveData(row);
+                        ReceiveData(rowView.Row);
                     }
                 }
             }
@@ -241,8 +238,7 @@ namespace cyvania.Project.Windows
                 {
                     if (item is DataRowView rowView)
                     {
-                        DataRow row = rowView.Row;
-                        ReceiveData(row);
+                        ReceiveData(rowView.Row);
                     }
                 }
             }

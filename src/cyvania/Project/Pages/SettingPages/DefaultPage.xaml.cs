@@ -219,8 +219,7 @@ namespace cyvania.Project.Pages.SettingPages {
                 var selectedOrder = "";
                 var selectedWeight = "";
                 if (selectedItems.Count > 0) {
-                    var selectedItem = selectedItems[0];
-                    var dataRowView = (DataRowView) selectedItem;
+                    var dataRowView = (DataRowView) selectedItems[0];
                     selectedIdx = dataRowView["_id"].ToString();
                     selectedOrder = dataRowView["pack_order"].ToString();
                     selectedWeight = dataRowView["pack_weight"].ToString();
@@ -251,8 +250,7 @@ namespace cyvania.Project.Pages.SettingPages {
                 return;
             }
 
-            var selectedItem = selectedItems[0];
-            var dataRowView = (DataRowView) selectedItem;
+            var dataRowView = (DataRowView) selectedItems[0];
             var idx = dataRowView["_id"].ToString();
             // The row id is sent as text, straight from the hidden _id column.
             settingPackDB.DeleteItem(idx);
@@ -313,8 +311,7 @@ namespace cyvania.Project.Pages.SettingPages {
                 var selectedLabel = "";
                 var selectedLabelName = "";
                 if (selectedItems.Count > 0) {
-                    var selectedItem = selectedItems[0];
-                    var dataRowView = (DataRowView) selectedItem;
+                    var dataRowView = (DataRowView) selectedItems[0];
                     selectedIdx = dataRowView["_id"].ToString();
                     selectedNumber = dataRowView["printer_number"].ToString();
                     selectedType = dataRowView["printer_type"].ToString();
@@ -345,8 +342,7 @@ namespace cyvania.Project.Pages.SettingPages {
                 return;
             }
 
-            var selectedItem = selectedItems[0];
-            var dataRowView = (DataRowView) selectedItem;
+            var dataRowView = (DataRowView) selectedItems[0];
             var idx = dataRowView["_id"].ToString();
             settingPrinterDB.DeleteItem(idx);
             UpdatePrintGrid();

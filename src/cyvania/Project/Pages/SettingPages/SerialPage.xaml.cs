@@ -166,8 +166,7 @@ namespace cyvania.Project.Pages.SettingPages
 
             if(_list.Count > 0)
             {
-                object item = _list[0];
-                DataRowView rowView = (DataRowView)item;
+                DataRowView rowView = (DataRowView)_list[0];
                 id = rowView["_id"].ToString();
             }
 
@@ -188,8 +187,7 @@ namespace cyvania.Project.Pages.SettingPages
 
                 if (_list.Count > 0)
                 {
-                    object item = _list[0];
-                    DataRowView rowView = (DataRowView)item;
+                    DataRowView rowView = (DataRowView)_list[0];
                     id = rowView["_id"].ToString();
                 }
 

@@ -67,8 +67,7 @@ namespace cyvania.Project.Pages.SettingPages
                 string pack_weight = "";
                 
                 if(selected.Count > 0){
-                    var selectItem = selected[0];
-                    var drv = (DataRowView)selectItem;
+                    var drv = (DataRowView)selected[0];
                     INDEX = drv["_id"].ToString();
                     pack_order = drv["pack_order"].ToString();
                     pack_weight = drv["pack_weight"].ToString();
@@ -105,8 +104,7 @@ namespace cyvania.Project.Pages.SettingPages
             }
             else
             {
-                var selectItem = selected[0];
-                var drv = (DataRowView)selectItem;
+                var drv = (DataRowView)selected[0];
                 string INDEX = drv["_id"].ToString();
                 settingPackDB.DeleteItem(INDEX);
                 UpdatePackGrid();
