@@ -360,14 +360,12 @@ namespace cyvania.Project.Windows
             try
             {
 
-                string weightTxt = WeightTextBox.Text;
                 double weightValue = DataConverter.ToDouble(this.WeightTextBox.Text);
                 // The original weight is optional: unparsable or negative values are sent as 0.
                 if (weightValue < 0)
                 {
                     weightValue = 0;
                 }
-                string importWeightTxt = ImportWeightTextBox.Text;
                 double importWeightValue = DataConverter.ToDouble(this.ImportWeightTextBox.Text);
                 if (importWeightValue < 0)
                 {
