@@ -62,9 +62,9 @@ namespace cyvania.Project.Windows
             // Label templates come from the server; each row's hmllTitle is shown and hmllIdx is
             // kept as the item data.
             var LabelData = GetLabelListAPI.Request("", "0", "", "");
-            foreach (DataRow rows in LabelData.Rows)
+            foreach (DataRow row in LabelData.Rows)
             {
-                LabelCombo.AddComboBoxItem(rows["hmllTitle"].ToString(), rows["hmllIdx"].ToString());
+                LabelCombo.AddComboBoxItem(row["hmllTitle"].ToString(), row["hmllIdx"].ToString());
             }
         }
 
