@@ -56,7 +56,7 @@ namespace cyvania.Project.Windows
                 SetupGenderCombo();
                 // The grade list depends on species and origin. It starts with both empty and is
                 // reloaded from Combo_SelectionChanged.
-                SetupGrandeCombo("", "");
+                SetupGradeCombo("", "");
 
                 this.PageLoadingModal.Visibility= Visibility.Hidden;
             };
@@ -81,12 +81,12 @@ namespace cyvania.Project.Windows
 
         private void Combo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-           string kindText = this.KindCombo.GetSelectedItemText()?.ToString();
-            string originText = this.OriginCombo.GetSelectedItemText()?.ToString();
+           string kindText = this.KindCombo.GetSelectedItemText();
+            string originText = this.OriginCombo.GetSelectedItemText();
 
             // Either selection may still be empty or null here. Both are passed as they are to the
             // grade query.
-            SetupGrandeCombo(kindText, originText);
+            SetupGradeCombo(kindText, originText);
         }
         
         private void SetupKindCombo()
@@ -129,7 +129,7 @@ namespace cyvania.Project.Windows
             }
         }
 
-        private void SetupGrandeCombo(string kind, string origin)
+        private void SetupGradeCombo(string kind, string origin)
         {
             this.GradeCombo.ClearItems();
 
@@ -360,14 +360,12 @@ namespace cyvania.Project.Windows
             try
             {
 
-                string weightTxt = WeightTextBox.Text;
                 double weightValue = DataConverter.ToDouble(this.WeightTextBox.Text);
                 // The original weight is optional: unparsable or negative values are sent as 0.
                 if (weightValue < 0)
                 {
                     weightValue = 0;
                 }
-                string importWeightTxt = ImportWeightTextBox.Text;
                 double importWeightValue = DataConverter.ToDouble(this.ImportWeightTextBox.Text);
                 if (importWeightValue < 0)
                 {
@@ -386,10 +384,10 @@ namespace cyvania.Project.Windows
                 string hgdOrigWeight_lot = hgdOrigWeight;
                 string hgdWeight_lot = hgdWeight;
                 string dtinoutDT_lot = this.LimitDateInput.GetDateBy_yyyy_MM_dd();
-                string hgdCountry = this.OriginCombo.GetSelectedItemText()?.ToString();
-                string hgdLCDNM = this.GradeCombo.GetSelectedItemText()?.ToString();
-                string hggCountry = this.OriginCombo.GetSelectedItemText()?.ToString();
-                string gender = this.GenderCombo.GetSelectedItemText()?.ToString();
+                string hgdCountry = this.OriginCombo.GetSelectedItemText();
+                string hgdLCDNM = this.GradeCombo.GetSelectedItemText();
+                string hggCountry = this.OriginCombo.GetSelectedItemText();
+                string gender = this.GenderCombo.GetSelectedItemText();
 
                 var resultData = SetImportListAPI.Request(
                     hmcIdx,

@@ -40,7 +40,7 @@ namespace cyvania.Project.Pages.SettingPages {
             SetProductDefault();
             SetKeypadDefault();
             SetupPrintGrid();
-            SetupParkGrid();
+            SetupPackGrid();
             GetAddrs();
         }
 
@@ -111,13 +111,13 @@ namespace cyvania.Project.Pages.SettingPages {
                 // This cast assumes SetupColumnPackGrid has already bound a DataView. Any other
                 // source throws, and the catch below reports the save as failed.
                 var dataTable = ((DataView) PackGrid.ItemsSource).Table;
-                var stringBuilder = "";
+                var packList = "";
                 foreach (DataRow row in dataTable.Rows) {
                     var value = row["hmwcValue"];
                     if (value != DBNull.Value) {
                         // Every kept value is followed by a "|", so 1.5 and 2 give "1.5|2|". Empty
                         // cells are skipped.
-                        stringBuilder += value + "|";
+                        packList += value + "|";
                     }
                 }
 
@@ -128,7 +128,7 @@ namespace cyvania.Project.Pages.SettingPages {
                 defaultSettingDB.ExpiryDate = ExpiryDateToggle.GetValue().ToString();
                 // The list is written only after the loop has finished. If the grid read fails,
                 // nothing in this handler is saved.
-                defaultSettingDB.PackList = stringBuilder;
+                defaultSettingDB.PackList = packList;
 
                 var keys = new List<string> {OverWeightProduce.Tag.ToString(), UseAutoRunout.Tag.ToString()};
                 var values = new List<string> {OverWeightProduce.GetValue().ToString(), UseAutoRunout.GetValue().ToString()};
@@ -190,7 +190,7 @@ namespace cyvania.Project.Pages.SettingPages {
         /// <summary>
         /// 기본설정의 박스 그리드를 설정합니다.
         /// </summary>
-        private void SetupParkGrid() {
+        private void SetupPackGrid() {
             // A zero star width hides the _id column while keeping it in the row data for edit and
             // delete.
             SettingPackGrid.AddColumn("인덱스", "_id", new DataGridLength(0, DataGridLengthUnitType.Star), false, HorizontalAlignment.Center);
@@ -219,8 +219,7 @@ namespace cyvania.Project.Pages.SettingPages {
                 var selectedOrder = "";
                 var selectedWeight = "";
                 if (selectedItems.Count > 0) {
-                    var selectedItem = selectedItems[0];
-                    var dataRowView = (DataRowView) selectedItem;
+                    var dataRowView = (DataRowView) selectedItems[0];
                     selectedIdx = dataRowView["_id"].ToString();
                     selectedOrder = dataRowView["pack_order"].ToString();
                     selectedWeight = dataRowView["pack_weight"].ToString();
@@ -251,8 +250,7 @@ namespace cyvania.Project.Pages.SettingPages {
                 return;
             }
 
-            var selectedItem = selectedItems[0];
-            var dataRowView = (DataRowView) selectedItem;
+            var dataRowView = (DataRowView) selectedItems[0];
             var idx = dataRowView["_id"].ToString();
             // The row id is sent as text, straight from the hidden _id column.
             settingPackDB.DeleteItem(idx);
@@ -313,8 +311,7 @@ namespace cyvania.Project.Pages.SettingPages {
                 var selectedLabel = "";
                 var selectedLabelName = "";
                 if (selectedItems.Count > 0) {
-                    var selectedItem = selectedItems[0];
-                    var dataRowView = (DataRowView) selectedItem;
+                    var dataRowView = (DataRowView) selectedItems[0];
                     selectedIdx = dataRowView["_id"].ToString();
                     selectedNumber = dataRowView["printer_number"].ToString();
                     selectedType = dataRowView["printer_type"].ToString();
@@ -345,8 +342,7 @@ namespace cyvania.Project.Pages.SettingPages {
                 return;
             }
 
-            var selectedItem = selectedItems[0];
-            var dataRowView = (DataRowView) selectedItem;
+            var dataRowView = (DataRowView) selectedItems[0];
             var idx = dataRowView["_id"].ToString();
             settingPrinterDB.DeleteItem(idx);
             UpdatePrintGrid();

@@ -166,8 +166,7 @@ namespace cyvania.Project.Pages.SettingPages
 
             if(_list.Count > 0)
             {
-                object item = _list[0];
-                DataRowView rowView = (DataRowView)item;
+                DataRowView rowView = (DataRowView)_list[0];
                 id = rowView["_id"].ToString();
             }
 
@@ -188,8 +187,7 @@ namespace cyvania.Project.Pages.SettingPages
 
                 if (_list.Count > 0)
                 {
-                    object item = _list[0];
-                    DataRowView rowView = (DataRowView)item;
+                    DataRowView rowView = (DataRowView)_list[0];
                     id = rowView["_id"].ToString();
                 }
 
@@ -382,11 +380,11 @@ namespace cyvania.Project.Pages.SettingPages
 
                             // Bytes are shown as ASCII, so values above 127 do not display as
                             // sent.
-                            string _reviceTx = System.Text.Encoding.ASCII.GetString(ms.ToArray());
-                            System.Console.WriteLine(_reviceTx);
+                            string receivedText = System.Text.Encoding.ASCII.GetString(ms.ToArray());
+                            System.Console.WriteLine(receivedText);
                             Dispatcher.BeginInvoke((Action)(() =>
                             {
-                                TestTextBox.AppendText(_reviceTx + "\n");
+                                TestTextBox.AppendText(receivedText + "\n");
                                 TestTextBox.ScrollToEnd();
                             }));
 
@@ -410,10 +408,10 @@ namespace cyvania.Project.Pages.SettingPages
 
         private void UnConnect_Serial(object sender, RoutedEventArgs e)
         {
-            UnConnert();
+            UnConnect();
         }
 
-        private void UnConnert()
+        private void UnConnect()
         {
             // Skipping a closed port avoids writing a disconnect line when nothing was connected.
             if (!sp.IsOpen)
